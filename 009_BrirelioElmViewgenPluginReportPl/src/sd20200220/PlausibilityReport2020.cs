@@ -1,0 +1,39 @@
+using System;
+
+namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20200220
+{
+	public class PlausibilityReport : basis.PlausibilityReport
+	{
+		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
+		{
+			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20200220;
+		}
+
+		/// <summary>
+		/// Overriding the PDF step makes every generation for this version throw, so the base
+		/// conversion never runs.
+		/// </summary>
+		override protected void XmlDocumentToPDF(Brirelio.Elm.Viewgen.Shared.ViewgenDocument vd, System.Collections.SortedList argumentList, java.io.ByteArrayOutputStream outputStream)
+		{
+			throw new ikvm.@internal.NotYetImplementedError("Generation is blocked for ELM v5.0!");
+		}
+
+	}
+
+	/// <summary>
+	/// Facade for the 2020 version; it still lists the plug-in, but any report it returns refuses
+	/// generation.
+	/// </summary>
+	public class PlausibilityReportFacade : basis.PlausibilityReportFacade
+	{
+		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
+		{
+			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20200220;
+		}
+
+		override protected Brirelio.Elm.Viewgen.Shared.AbstractReport GetReport()
+		{
+			return new PlausibilityReport();
+		}
+	}
+}

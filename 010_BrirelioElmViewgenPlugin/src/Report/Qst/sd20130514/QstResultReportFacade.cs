@@ -1,0 +1,22 @@
+using System;
+using Brirelio.Elm.Viewgen.Shared;
+using Version = Brirelio.Elm.Viewgen.Shared.Version;
+
+namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.sd20130514
+{
+    /// <summary>
+    /// Facade for sd20130514 that hands out the version-specific QstResultReport.
+    /// </summary>
+    public class QstResultReportFacade : basis.QstResultReportFacade
+    {
+        public override Version GetSupportedVersion()
+        {
+            return Shared.Version.sd20130514;
+        }
+
+        protected override AbstractReport GetReport()
+        {
+            return new QstResultReport();
+        }
+    }
+}
