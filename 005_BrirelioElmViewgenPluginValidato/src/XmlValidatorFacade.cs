@@ -7,6 +7,7 @@ using Brirelio.Elm.Viewgen.Plugin.Validator.sd20051002;
 using Brirelio.Elm.Viewgen.Shared;
 using CommandLine;
 using CommandLine.Text;
+using Version = Brirelio.Elm.Viewgen.Shared.Version;
 
 namespace Brirelio.Elm.Viewgen.Plugin.Validator.sd20051002
 {
@@ -107,6 +108,14 @@ namespace Brirelio.Elm.Viewgen.Plugin.Validator.sd20051002
 		}
 
 		/// <summary>
+		/// Writes the output to the plugin's text writer.
+		/// </summary>
+		public override void Invoke(ViewgenDocument vd, string[] args)
+		{
+			Invoke(vd, args, writer, null);
+		}
+
+		/// <summary>
 		/// An overloaded version of the Invoke Method to enable binary
 		/// output rather than text output.
 		/// </summary>
@@ -129,7 +138,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Validator.sd20051002
 		/// <returns>The supported Salary Declaration Version</returns>
 		public override Version GetSupportedVersion()
 		{
-			return Version.SD200510;
+			return Version.NS20051002;
 		}
 
 		/// <summary>
@@ -180,7 +189,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Validator.sd20090803
 	{
 		public override Version GetSupportedVersion()
 		{
-			return Version.SD200908;
+			return Version.NS20090803;
 		}
 
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 
@@ -36,6 +37,16 @@ namespace Brirelio.Elm.Viewgen.Shared
 
         /// <inheritdoc cref="IPlugin#Invoke(Brirelio.Elm.Viewgen.Shared.ViewgenDocument,String[],System.IO.Stream)"/>
         public abstract void Invoke(ViewgenDocument vd, String[] args, Stream outputStream);
+
+        /// <summary>
+        /// Runs the plugin with the given writer for its messages; plugins with graphical output
+        /// may use the image format.
+        /// </summary>
+        public virtual void Invoke(ViewgenDocument vd, String[] args, TextWriter textWriter, ImageFormat imageFormat)
+        {
+            SetTextWriter(textWriter);
+            Invoke(vd, args);
+        }
 
         /// <summary>
         /// Sets the current  <see cref="TextWriter"/> instance to be used for error output streams

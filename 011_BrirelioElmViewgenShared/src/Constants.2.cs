@@ -9,7 +9,11 @@ namespace Brirelio.Elm.Viewgen.Shared {
         JPEG,
         PNG,
         TIFF,
-        WMF
+        WMF,
+        /// <summary>
+        /// No format chosen; the default format is used.
+        /// </summary>
+        None
     }
 
 	/// <summary>

@@ -49,7 +49,7 @@ namespace Syvevia.Elm.BusinessLogic
         {
             // Only VERSION_3 has layouts; any other version, or a report type not listed below,
             // ends in the exception after the switch.
-            if (Brirelio.Elm.Viewgen.Shared.Version.VERSION_3 == documentVersion)
+            if (Brirelio.Elm.Viewgen.Shared.Version.NS20130514 == documentVersion)
             {
                 switch (_reportType)
                 {

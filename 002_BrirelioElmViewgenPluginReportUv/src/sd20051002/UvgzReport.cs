@@ -20,7 +20,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Uvgz.sd20051002
 
         public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
         {
-            return Version.V20051002;
+            return Version.NS20051002;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Uvgz.sd20051002
 
 		public override Version GetSupportedVersion()
 		{
-			return Version.V20051002;
+			return Version.NS20051002;
 		}
 
 		public override String GetDescription()

@@ -12,7 +12,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Uvgz.sd20090803
     {
         public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
         {
-            return Version.V20090803;
+            return Version.NS20090803;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Uvgz.sd20090803
     {
         public override Version GetSupportedVersion()
         {
-            return Version.V20090803;
+            return Version.NS20090803;
         }
         /// <summary>
         /// Without this override the inherited method would return the older standard's report,

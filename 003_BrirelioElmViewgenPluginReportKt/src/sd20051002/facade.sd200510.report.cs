@@ -17,7 +17,7 @@ public class KtgReportFacade: AbstractReportFacade
 
     public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion() 
     {
-        return Shared.Version.sd20051002;
+        return Shared.Version.NS20051002;
     }
     
     public override string GetDescription() 
@@ -57,7 +57,7 @@ public class KtgReport: AbstractReport
     
     public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion() 
     {
-        return Shared.Version.sd20051002;
+        return Shared.Version.NS20051002;
     }
 }
 

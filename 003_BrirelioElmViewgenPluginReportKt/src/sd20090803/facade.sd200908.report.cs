@@ -10,7 +10,7 @@ public class KtgReportFacade: Brirelio.Elm.Viewgen.Plugin.Report.Ktg.sd20051002.
 {
     public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion() 
     {
-        return Shared.Version.sd20090803;
+        return Shared.Version.NS20090803;
     }
 
     protected override AbstractReport GetReport()
@@ -27,7 +27,7 @@ public class KtgReport: Brirelio.Elm.Viewgen.Plugin.Report.Ktg.sd20051002.KtgRep
 {
     public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion() 
     {
-        return Shared.Version.sd20090803;
+        return Shared.Version.NS20090803;
     }
 }
 

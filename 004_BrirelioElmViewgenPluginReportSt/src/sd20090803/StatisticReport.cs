@@ -23,7 +23,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20090803
 
         public override Version GetSupportedVersion()
 		{
-            return Version.ELM20;
+            return Version.NS20090803;
 		}
 		/// <summary>
 		/// this is used to override the Xslt Parameters.
@@ -39,13 +39,13 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20090803
             // parameter.
             switch (GetSupportedVersion())
             {
-                case Version.ELM10:
+                case Version.NS20051002:
                     xsltArgumentList.Add("ELM-Version", "2.2");
                     break;
-                case Version.ELM20:
+                case Version.NS20090803:
                     xsltArgumentList.Add("ELM-Version", "3.0");
                     break;
-                case Version.ELM40:
+                case Version.NS20130514:
                     xsltArgumentList.Add("ELM-Version", "4.0");
                     break;
             }
@@ -78,7 +78,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20090803
         /// </summary>
         public override Version GetSupportedVersion()
         {
-            return Version.ELM20;
+            return Version.NS20090803;
         }
 
         /// <summary>

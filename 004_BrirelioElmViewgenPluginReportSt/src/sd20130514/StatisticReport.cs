@@ -10,7 +10,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20130514
 	{
         public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
         {
-            return Brirelio.Elm.Viewgen.Shared.Version.ELM40;
+            return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
         }
 	}
 
@@ -18,7 +18,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20130514
     {
         public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
         {
-            return Brirelio.Elm.Viewgen.Shared.Version.ELM40;
+            return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
         }
         /// <summary>
         /// Must return the newer report, otherwise the base facade would create the ELM20 report.

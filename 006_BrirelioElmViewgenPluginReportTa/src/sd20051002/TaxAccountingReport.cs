@@ -64,7 +64,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 		/// <returns>IPluginFacade version</returns>
 		public override Shared.Version GetSupportedVersion()
 		{
-			return Shared.Version.V1;
+			return Shared.Version.NS20051002;
 		}
 
 		protected virtual BarcodeGenerator GetGenerator()
@@ -137,14 +137,14 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 			// NO_MATCH and INVALID are both shown to the stylesheet as a broken signature.
 			switch (checkerResult.SignatureStatus)
 			{
-				case SignatureCheckerResult.Status.VALID:
+				case SignatureCheckerResult.Status.Valid:
 					arguments.Add(SIGVALUE, "correct");
 					break;
-				case SignatureCheckerResult.Status.NO_MATCH:
-				case SignatureCheckerResult.Status.INVALID:
+				case SignatureCheckerResult.Status.Broken:
+				case SignatureCheckerResult.Status.InvalidCertificates:
 					arguments.Add(SIGVALUE, "broken");
 					break;
-				case SignatureCheckerResult.Status.NO_SIGNATURE:
+				case SignatureCheckerResult.Status.NoSignature:
 					arguments.Add(SIGVALUE, "noSig");
 					break;
 			}

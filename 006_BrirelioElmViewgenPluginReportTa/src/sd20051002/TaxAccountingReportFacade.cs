@@ -72,7 +72,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
             // the caller always takes precedence.
             string logPath = TestLogArg(args);
             if (!"".Equals(logPath) && writer == null)
-                writer = new Logger(logPath, LogLevel.Info);
+                writer = new Logger(logPath, LogLevel.INFO);
             if ((parser.ParseArguments(args, options)))
             {
                 TaxReportInfo reportInfo = (TaxReportInfo)GenerateReportInfo(vd, options);
@@ -147,7 +147,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
                             // written to "out/report_I3_pers_77.pdf".
                             reportInfo.OutputFilename = file + "_I" + i + "_pers_" + empNumber + ext;
                             if (!report.GenerateAsFile(vd, reportInfo))
-                                 Utils.GetLoggingObject(writer).WriteLine("No output generated for person " + i + " (no persons or tax salaries available).", LogLevel.Warning);
+                                 Utils.GetLoggingObject(writer).WriteLine("No output generated for person " + i + " (no persons or tax salaries available).", LogLevel.INFO);
 
                         }
                         // In multiple-file mode nothing is written to the single output file.
@@ -155,16 +155,16 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
                     }
 
                     if (!report.GenerateAsFile(vd, reportInfo))
-                        Utils.GetLoggingObject(writer).WriteLine("No output generated (no persons or tax salaries available).", LogLevel.Warning);
+                        Utils.GetLoggingObject(writer).WriteLine("No output generated (no persons or tax salaries available).", LogLevel.INFO);
 		        }
                 else
-                    Utils.GetLoggingObject(writer).WriteLine("The document might be empty!", LogLevel.Warning); 
+                    Utils.GetLoggingObject(writer).WriteLine("The document might be empty!", LogLevel.INFO); 
             }
             else
             {
-                Utils.GetLoggingObject(writer).WriteLine("Invalid parameters for specified plugin:", LogLevel.Warning);
-                Utils.GetLoggingObject(writer).WriteLine("", LogLevel.Warning);
-                Utils.GetLoggingObject(writer).WriteLine(GetUsageString(), LogLevel.Warning);
+                Utils.GetLoggingObject(writer).WriteLine("Invalid parameters for specified plugin:", LogLevel.INFO);
+                Utils.GetLoggingObject(writer).WriteLine("", LogLevel.INFO);
+                Utils.GetLoggingObject(writer).WriteLine(GetUsageString(), LogLevel.INFO);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 
 		public override Shared.Version GetSupportedVersion()
 		{
-			return Shared.Version.V1;
+			return Shared.Version.NS20051002;
 		}
 
         /// <summary>

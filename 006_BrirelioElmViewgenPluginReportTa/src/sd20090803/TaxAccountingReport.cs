@@ -18,7 +18,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20090803
 		public override Shared.Version GetSupportedVersion()
 		{
 			// Declaration version V2 keeps the V1 layout and uses the V2 barcode generator.
-			return Shared.Version.V2;
+			return Shared.Version.NS20090803;
 		}
 
 		protected override sd20051002.BarcodeGenerator GetGenerator()

@@ -19,7 +19,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20090803
 
 		public override Shared.Version GetSupportedVersion()
 		{
-			return Shared.Version.V2;
+			return Shared.Version.NS20090803;
 		}
 	}
 }

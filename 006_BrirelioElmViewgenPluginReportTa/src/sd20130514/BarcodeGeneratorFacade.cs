@@ -8,14 +8,14 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20130514
     /// </summary>
     public class BarcodeGeneratorFacade : sd20051002.BarcodeGeneratorFacade
     {
-        protected override sd20051002.BarcodeGenerator GetGenerator()
+        protected override Barcode.basis.BarcodeGenerator GetGenerator()
         {
             return new BarcodeGenerator();
         }
 
         public override Shared.Version GetSupportedVersion()
         {
-            return Shared.Version.V3;
+            return Shared.Version.NS20130514;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.basis
 		
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.NonVersioned;
+			return Elm.Viewgen.Shared.Version.Unknown;
 		}
 		
 		public override void GenerateAsFile(ViewgenDocument vd, ReportInfo reportInfo)
@@ -54,7 +54,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.basis
 		
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.NonVersioned;
+			return Elm.Viewgen.Shared.Version.Unknown;
 		}
 		
 		public override string GetDescription()

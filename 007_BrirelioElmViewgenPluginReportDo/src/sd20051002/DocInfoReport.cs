@@ -32,7 +32,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20051002
 
 		public override Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Viewgen.Shared.Version.V1;
+			return Viewgen.Shared.Version.NS20051002;
 		}
 
 		public override void GenerateAsFile(ViewgenDocument vd, ReportInfo reportInfo)
@@ -53,7 +53,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20051002
 
 		public override Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Viewgen.Shared.Version.V1;
+			return Viewgen.Shared.Version.NS20051002;
 		}
 
 		public override string GetDescription()

@@ -13,7 +13,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20090803
 	{
 		public override Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Viewgen.Shared.Version.V2;
+			return Viewgen.Shared.Version.NS20090803;
 		}
 	}
 
@@ -21,7 +21,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20090803
 	{
 		public override Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Viewgen.Shared.Version.V2;
+			return Viewgen.Shared.Version.NS20090803;
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20130514
 	{
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.V2013B1;
+			return Elm.Viewgen.Shared.Version.NS20130514;
 		}
 	}
 	
@@ -17,7 +17,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20130514
 	{
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.V2013B1;
+			return Elm.Viewgen.Shared.Version.NS20130514;
 		}
 		
 		/// <summary>

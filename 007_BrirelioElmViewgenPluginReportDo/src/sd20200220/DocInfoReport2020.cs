@@ -13,7 +13,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20200220
 	{
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.V2020A2;
+			return Elm.Viewgen.Shared.Version.NS20200220;
 		}
 
 		protected override void XmlDocumentToPDF(ViewgenDocument vd, SortedList argumentList, ByteArrayOutputStream outputStream)
@@ -29,7 +29,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.DocInfoReport.sd20200220
 	{
 		public override Version GetSupportedVersion()
 		{
-			return Elm.Viewgen.Shared.Version.V2020A2;
+			return Elm.Viewgen.Shared.Version.NS20200220;
 		}
 		
 		protected override AbstractReport GetReport()

@@ -152,12 +152,12 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             byte[] compressed;
             var company = vd.GetCompany();
             XmlNodeList identNode;
-            // Only versions V500 and V600 are accepted; any other version throws before any image
+            // Only versions NS20130514 and NS20200220 are accepted; any other version throws before any image
             // is built.
             switch (vd.GetVersion)
             {
-                case Version.V500:
-                case Version.V600:
+                case Version.NS20130514:
+                case Version.NS20200220:
                     identNode = company.GetElementsByTagName("UID-BFS", sdNamespace);
                     break;
                 default:
@@ -273,6 +273,42 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         }
 
         /// <summary>
+        /// Writes the images of one person into the stream as a zip archive whose entries are named
+        /// like the files of the overload above, e.g. "bcd_3_0_2_p1.jpeg".
+        /// </summary>
+        public virtual void GenerateBarcodeFiles(ViewgenDocument vd, int personIndex, Stream outputStream, string filePrefix, ImageFormat imageFormat, bool verbose)
+        {
+            BarcodeImages images = GenerateBarcodeImages(vd, personIndex, verbose);
+            if (images == null) return;
+            string extension = "." + imageFormat.ToString().ToLower();
+            using (var zip = new ZipOutputStream(outputStream) { IsStreamOwner = false })
+            {
+                for (int i = 0; i < images.TaxSalaryImages.Count; i++)
+                {
+                    WriteZipEntry(zip, filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p1" + extension, images.TaxSalaryImages[i].bildSeite1, imageFormat);
+                    WriteZipEntry(zip, filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p2" + extension, images.TaxSalaryImages[i].bildSeite2, imageFormat);
+                }
+                for (int i = 0; i < images.TaxAnnuityImages.Count; i++)
+                {
+                    WriteZipEntry(zip, filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p1" + extension, images.TaxAnnuityImages[i].bildSeite1, imageFormat);
+                    WriteZipEntry(zip, filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p2" + extension, images.TaxAnnuityImages[i].bildSeite2, imageFormat);
+                }
+                zip.Finish();
+            }
+        }
+
+        private static void WriteZipEntry(ZipOutputStream zip, string name, Image image, ImageFormat imageFormat)
+        {
+            zip.PutNextEntry(new ZipEntry(name));
+            using (var buffer = new MemoryStream())
+            {
+                image.Save(buffer, imageFormat);
+                buffer.WriteTo(zip);
+            }
+            zip.CloseEntry();
+        }
+
+        /// <summary>
         /// Both bounds are inclusive and 1-based.
         /// </summary>
         public virtual void GenerateBarcodeFiles(ViewgenDocument vd, int personIndexStart, int personIndexEnd, string outputDirectory, string filePrefix, ImageFormat imageFormat, bool verbose)
@@ -297,9 +333,9 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         private static Image CreateBarcodeImage(byte[] binaryData, int pageCounter)
         {
             const int version = 2;
-            var pdf417 = new BarcodePDF417
+            var pdf417 = new BarcodePdf417
             {
-                Options = BarcodePDF417.PDF417_FORCE_BINARY | BarcodePDF417.PDF417_USE_ERROR_LEVEL | BarcodePDF417.PDF417_FIXED_COLUMNS,
+                Options = BarcodePdf417.PDF417_FORCE_BINARY | BarcodePdf417.PDF417_USE_ERROR_LEVEL | BarcodePdf417.PDF417_FIXED_COLUMNS,
                 LenCodewords = 924,
                 AspectRatio = 1.2f,
                 CodeColumns = 15,
@@ -309,7 +345,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             var symbol = new BarcodeSymbol(binaryData, 0, binaryData.Length, new BarcodeID(),
                 pageCounter, version);
             pdf417.Text = symbol.Data;
-            var temp = (Bitmap)pdf417.CreateDrawingImage(System.Drawing.Color.Black, System.Drawing.Color.White);
+            var temp = CreateDrawingImage(pdf417, System.Drawing.Color.Black, System.Drawing.Color.White);
             if (temp.Height > BARCODE_MAX_HEIGHT)
             {
 
@@ -319,6 +355,29 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             {
                 return temp;
             }
+        }
+
+        /// <summary>
+        /// Draws the symbol one pixel per module, each row YHeight pixels high.
+        /// </summary>
+        protected static Bitmap CreateDrawingImage(BarcodePdf417 pdf417, System.Drawing.Color foreground, System.Drawing.Color background)
+        {
+            pdf417.PaintCode();
+            int height = (int)pdf417.YHeight;
+            int stride = (pdf417.BitColumns + 7) / 8;
+            var bitmap = new Bitmap(pdf417.BitColumns, pdf417.CodeRows * height);
+            for (int row = 0; row < pdf417.CodeRows; row++)
+            {
+                for (int column = 0; column < pdf417.BitColumns; column++)
+                {
+                    bool set = (pdf417.OutBits[row * stride + column / 8] & (0x80 >> (column % 8))) != 0;
+                    for (int y = 0; y < height; y++)
+                    {
+                        bitmap.SetPixel(column, row * height + y, set ? foreground : background);
+                    }
+                }
+            }
+            return bitmap;
         }
 
         /// <summary>
@@ -335,7 +394,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                     {
                         // This sets a static in the zip library, so it affects every other zip
                         // operation in the process.
-                        ZipConstants.DefaultCodePage = 850;//IBM Latin 1
+                        ZipStrings.CodePage = 850;//IBM Latin 1
                         using (var stream = new ZipOutputStream(memoryStream))
                         {
                             stream.SetLevel(9);

@@ -50,9 +50,9 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             }
             else
             {
-                writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.Message);
-                writer.WriteLine("", LogLevel.Message);
-                writer.WriteLine(GetUsageString(), LogLevel.Message);
+                writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.INFO);
+                writer.WriteLine("", LogLevel.INFO);
+                writer.WriteLine(GetUsageString(), LogLevel.INFO);
             }
         }
         public override Version GetSupportedVersion()

@@ -16,7 +16,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20130514
 
         public override Shared.Version GetSupportedVersion()
         {
-            return Shared.Version.sd20130514;
+            return Shared.Version.NS20130514;
         }
 
         /// <summary>

@@ -380,8 +380,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
         /// </summary>
         protected static System.Drawing.Image CreateBarcodeImage(byte[] binaryData, int zaehler, int anzahl, BarcodeID barcodeId)
         {
-            iTextSharp.text.pdf.BarcodePDF417 pf = new iTextSharp.text.pdf.BarcodePDF417();
-            pf.Options = iTextSharp.text.pdf.BarcodePDF417.PDF417_FORCE_BINARY | iTextSharp.text.pdf.BarcodePDF417.PDF417_USE_ERROR_LEVEL | iTextSharp.text.pdf.BarcodePDF417.PDF417_FIXED_COLUMNS;
+            iTextSharp.text.pdf.BarcodePdf417 pf = new iTextSharp.text.pdf.BarcodePdf417();
+            pf.Options = iTextSharp.text.pdf.BarcodePdf417.PDF417_FORCE_BINARY | iTextSharp.text.pdf.BarcodePdf417.PDF417_USE_ERROR_LEVEL | iTextSharp.text.pdf.BarcodePdf417.PDF417_FIXED_COLUMNS;
             // Fixed at 15 data columns with error level 2, forced binary mode.
             pf.LenCodewords = 924;
             pf.AspectRatio = 1.2f;
@@ -393,7 +393,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
 
             pf.Text = bcs.Data;
 
-            System.Drawing.Bitmap bitmap = (System.Drawing.Bitmap)pf.CreateDrawingImage(System.Drawing.Color.Black, System.Drawing.Color.White);
+            System.Drawing.Bitmap bitmap = CreateDrawingImage(pf, System.Drawing.Color.Black, System.Drawing.Color.White);
             // Images taller than 170 pixels are scaled down to that height; shorter ones are
             // returned as drawn.
             if (bitmap.Height > 170)

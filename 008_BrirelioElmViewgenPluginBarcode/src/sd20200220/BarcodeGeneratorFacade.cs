@@ -19,7 +19,15 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
         /// </summary>
         public override Shared.Version GetSupportedVersion()
         {
-            return Shared.Version.sd20200220;
+            return Shared.Version.NS20200220;
+        }
+
+        /// <summary>
+        /// This version supplies no report object, like the sd20130514 facade.
+        /// </summary>
+        protected override AbstractReport GetReport()
+        {
+            return null;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.basis
 
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.UNSET;
+			return Brirelio.Elm.Viewgen.Shared.Version.Unknown;
 		}
 
 		override public String GetDescription()

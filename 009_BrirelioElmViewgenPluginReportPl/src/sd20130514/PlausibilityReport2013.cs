@@ -10,7 +10,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20130514
 	{
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20130514;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
 		}
 	}
 
@@ -22,7 +22,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20130514
 	{
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20130514;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
 		}
 
 		override protected Brirelio.Elm.Viewgen.Shared.AbstractReport GetReport()

@@ -6,7 +6,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20200220
 	{
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20200220;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20200220;
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20200220
 	{
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.VERSION_20200220;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20200220;
 		}
 
 		override protected Brirelio.Elm.Viewgen.Shared.AbstractReport GetReport()

@@ -28,7 +28,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.sd20130514;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
 		}
 		
 		public void GenerateAsPdf(ViewgenDocument vd, ReportInfo reportInfo, ByteArrayOutputStream outputStream, KantonFilterInfo kantonFilterInfo)
@@ -110,7 +110,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 		/// </summary>
 		private ReportInfo getReportInfoKanton(ReportInfo reportInfo, string insuranceID)
 		{
-			ReportInfo newInfo = reportInfo.clone();
+			ReportInfo newInfo = reportInfo.Clone();
 			newInfo.OutputFilename = new FileInfo(reportInfo.OutputFilename).Directory.FullName + "/" + Path.GetFileNameWithoutExtension(reportInfo.OutputFilename) + "_" + toFileNamePart(insuranceID) + ".pdf";
 			return newInfo;
 		}

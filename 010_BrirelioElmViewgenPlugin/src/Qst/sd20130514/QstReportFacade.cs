@@ -16,7 +16,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 
 		public override Brirelio.Elm.Viewgen.Shared.Version GetSupportedVersion()
 		{
-			return Brirelio.Elm.Viewgen.Shared.Version.sd20130514;
+			return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
 		}
 
 		public override string GetDescription()
@@ -52,10 +52,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 						report.GenerateAsFile(vd, reportInfo, options.Canton.ToUpper());
 					}
 				} else {
-					writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.Error);
+					writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.ERROR);
 					
-					writer.WriteLine("", LogLevel.Error);
-					writer.WriteLine(GetUsageString(), LogLevel.Error);
+					writer.WriteLine("", LogLevel.ERROR);
+					writer.WriteLine(GetUsageString(), LogLevel.ERROR);
 				}
 			} else {
 				writer.WriteLine("The XML file does not contain any data for " + GetName() + "!");

@@ -39,7 +39,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
 
         public override Version GetSupportedVersion()
         {
-            return (Version.sd20091111);
+            return (Version.NS20090803);
         }
 
         public override void GenerateAsPdf(ViewgenDocument vd, ReportInfo reportInfo, java.io.ByteArrayOutputStream outputStream)

@@ -12,7 +12,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.sd20130514
     {
         public override Version GetSupportedVersion()
         {
-            return Shared.Version.sd20130514;
+            return Shared.Version.NS20130514;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.sd20200220
     {
         public override Version GetSupportedVersion()
         {
-            return Shared.Version.sd20200220;
+            return Shared.Version.NS20200220;
         }
 
         /// <summary>
