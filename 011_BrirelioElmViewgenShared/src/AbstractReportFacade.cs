@@ -175,7 +175,7 @@ namespace Brirelio.Elm.Viewgen.Shared
                 {
                     this.writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.INFO);
                     this.writer.WriteLine("", LogLevel.INFO);
-                    this.writer.WriteLine(GetUsageString(), LogLevel.INFO);
+                    this.writer.WriteLine(GetUsageString());
                 }
             }
             else

@@ -69,7 +69,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
 
                     writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.ERROR);
                     writer.WriteLine("", LogLevel.ERROR);
-                    writer.WriteLine(GetUsageString(), LogLevel.ERROR);
+                    writer.WriteLine(GetUsageString());
                 }
             }
             else
