@@ -4,7 +4,6 @@ using System.IO;
 using Syvevia.Elm.Entities;
 using System.Xml.Serialization;
 using Syvevia.Elm.Properties;
-using Brirelio.Elm.Messages;
 using System.Linq;
 using System.Globalization;
 
@@ -238,11 +237,11 @@ namespace Syvevia.Elm.BusinessLogic
                 return true;
             }
 
-            // Confirmed only when every state is neither finally processed by the distributor nor
+            // Confirmed only when every state is neither pending at the distributor nor
             // processing at the institution, and none is missing completion release. An empty
             // state list counts as confirmed.
             return !archiveEntry.LatestInstitutionStates.States.Any(
-                    x => !((x.DistributorStatus != ItemChoiceType2.FinallyProcessed) &&
+                    x => !((x.DistributorStatus != ItemChoiceType2.RequestPending) &&
                           (x.InstitutionStatus != InstitutionStatusValue.Processing)) ||
                          (x.InstitutionStatus == InstitutionStatusValue.CompletionReleaseIsMissing));
         }

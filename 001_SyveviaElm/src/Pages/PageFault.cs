@@ -123,16 +123,16 @@ namespace Syvevia.Elm.Pages
                 // None from the reset above.
                 switch (faultInformation.QualityLevel)
                 {
-                    case QualityLevelType.NotSpecified:
+                    case QualityLevelType.Level_1:
                         this.levelInfoPanel.QualityLevel1State = DisplayState.Error;
                         break;
 
-                    case QualityLevelType.BusinessLogic:
+                    case QualityLevelType.Level_2:
                         this.levelInfoPanel.QualityLevel1State = DisplayState.Success;
                         this.levelInfoPanel.QualityLevel2State = DisplayState.Error;
                         break;
 
-                    case QualityLevelType.SchemaValidated:
+                    case QualityLevelType.Level_3:
                         this.levelInfoPanel.QualityLevel1State = DisplayState.Success;
                         this.levelInfoPanel.QualityLevel2State = DisplayState.Success;
                         this.levelInfoPanel.QualityLevel3State = DisplayState.Error;

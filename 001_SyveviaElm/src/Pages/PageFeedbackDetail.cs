@@ -180,23 +180,23 @@ namespace Syvevia.Elm.Pages
                 // None.
                 switch ( institutionState.DistributorStatus )
                 {
-                    case ItemChoiceType2.reject:
+                    case ItemChoiceType2.NotAvailable:
                         levelInfoPanel.Node2State = DisplayState.Stop;
                         break;
-                    case ItemChoiceType2.processing:
+                    case ItemChoiceType2.RequestPending:
                         levelInfoPanel.Node2State = DisplayState.Processing;
                         break;
-                    case ItemChoiceType2.error:
+                    case ItemChoiceType2.ErrorResponse:
                         levelInfoPanel.Node2State = DisplayState.Error;
                         break;
-                    case ItemChoiceType2.success:
+                    case ItemChoiceType2.SuccessResponse:
                         // Response codes other than these two leave the second node at None.
                         switch ( institutionState.DistributorSuccessResponseCode )
                         {
-                            case ResponseCodeType.noWarnings:
+                            case ResponseCodeType.ok:
                                 levelInfoPanel.Node2State = DisplayState.Success;
                                 break;
-                            case ResponseCodeType.warnings:
+                            case ResponseCodeType.warning:
                                 levelInfoPanel.Node2State = DisplayState.Attention;
                                 break;
                         }
