@@ -366,10 +366,13 @@ namespace Syvevia.Elm.BusinessLogic
             }
             catch (ElmException ex)
             {
-                // Only ElmException is caught. A states record holding just the fault is saved
-                // before rethrowing, so the archive shows why the run stopped. Other exception
-                // types leave the archive untouched.
-                ArchiveProvider.SaveNewInstitutionStates(archiveEntry, new InstitutionStates { Fault = ex.Fault });
+                // Only ElmException is caught. When it carries a fault, a states record holding
+                // just the fault is saved before rethrowing, so the archive shows why the run
+                // stopped. Other failures leave the archive untouched.
+                if (ex.Fault != null)
+                {
+                    ArchiveProvider.SaveNewInstitutionStates(archiveEntry, new InstitutionStates { Fault = ex.Fault });
+                }
                 throw;
             }
         }
