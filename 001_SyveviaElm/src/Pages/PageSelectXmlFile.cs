@@ -2,7 +2,6 @@ using Syvevia.Elm.BusinessLogic;
 using Syvevia.Elm.Entities.Actions;
 using Syvevia.Framework.NavigationList;
 using System;
-using Brirelio.Schema;
 using System.Linq;
 using System.Windows.Forms;
 using Syvevia.Elm.UserControls;

@@ -52,10 +52,10 @@ namespace Syvevia.Elm.Processes
                         container.UpdateXmlInfo(selectedArchive);
 
 
-                        // Only offline submissions or entries with report data have something to
+                        // Only online submissions or entries with report data have something to
                         // act on; anything else gets the attention message below and goes back to
                         // the list.
-                        if (selectedArchive.SubmissionMode == SubmissionMode.Offline || selectedArchive.ElmXml.PossibleReports.Count > 0)
+                        if (selectedArchive.SubmissionMode == SubmissionMode.Online || selectedArchive.ElmXml.PossibleReports.Count > 0)
                         {
                             // Inner loop: after any sub-process returns, the action page is shown
                             // again for the same entry, until Back, Exit, confirmed suppression or

@@ -3,7 +3,6 @@ using Syvevia.Elm.Pages;
 using log4net;
 using System;
 using System.Reflection;
-using WindowsFormsStatusbar.Status;
 
 namespace Syvevia.Elm.Processes
 {

@@ -9,6 +9,19 @@ namespace Syvevia.Elm.Properties
     {
         private static readonly Settings defaultInstance = (Settings)Synchronized(new Settings());
 
+        public Settings()
+        {
+            // Mono's settings provider writes a value still at its default as empty text; each
+            // value is set again before saving, so it is written as it is.
+            SettingsSaving += (sender, e) =>
+            {
+                foreach (SettingsPropertyValue value in PropertyValues)
+                {
+                    value.PropertyValue = value.PropertyValue;
+                }
+            };
+        }
+
         public static Settings Default
         {
             get { return defaultInstance; }

@@ -1,0 +1,16 @@
+using Syvevia.Elm.Entities;
+
+namespace Syvevia.Elm.Entities.Actions
+{
+    /// <summary>
+    /// Marker type; its class alone identifies the wizard action.
+    /// </summary>
+    class EndpointAction : WizardPageAction
+    {
+
+        public EndpointAction()
+            : base()
+        {
+        }
+    }
+}
