@@ -5,9 +5,12 @@
 // every answer from the requests: a new DeclarationID and JobKey per declaration; the job pending at
 // the first status query and finished from the second on, with a state per institution of the
 // declaration (a key and password for each one it serves) and warnings for the rule breaks it finds;
-// each institution's result computed from the salaries declared for it. Signed requests are checked;
-// a request it cannot accept (unreadable, encrypted, badly signed, unknown job, key or predecessor)
-// gets a SOAP fault with an error response.
+// each institution's result computed from the salaries declared for it. A pension fund (BVG-LPP) that
+// some person with an AHV salary has no salary for must have its data completed: its state carries a
+// completion link on this service (http://127.0.0.1:<port>/completion/<key>, open for ten days) and its
+// result is CompletionReleaseIsMissing until that page is requested, which releases it. Signed
+// requests are checked; a request it cannot accept (unreadable, encrypted, badly signed, unknown job,
+// key or predecessor) gets a SOAP fault with an error response.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +44,7 @@ namespace Distributor
             Console.WriteLine("Distributor stand-in listening on http://127.0.0.1:{0}/", port);
             Console.Out.Flush();
 
-            var service = new DistributorService();
+            var service = new DistributorService(port);
             while (true)
             {
                 var context = listener.GetContext();
@@ -101,9 +104,21 @@ namespace Distributor
 
         private readonly Dictionary<string, Job> jobs = new Dictionary<string, Job>();
         private readonly Dictionary<string, Grant> grants = new Dictionary<string, Grant>();
+        private readonly int port;
+
+        public DistributorService(int port)
+        {
+            this.port = port;
+        }
 
         public void Handle(HttpListenerContext context)
         {
+            if (context.Request.HttpMethod == "GET")
+            {
+                Complete(context);
+                return;
+            }
+
             var answer = new XmlDocument();
             var body = answer.AppendChild(answer.CreateElement("s", "Envelope", Soap)).AppendChild(answer.CreateElement("s", "Body", Soap));
             string operation = "?";
@@ -223,14 +238,14 @@ namespace Distributor
                 throw new Refusal("Die zu ersetzende Deklaration '{0}' ist nicht bekannt.", predecessor);
             }
 
-            var job = new Job { Operation = operation, Declaration = declaration, Test = context != null && context.TestCase != null };
+            var job = new Job { Operation = operation, Declaration = declaration, Test = context != null && context.TestCase != null, Accepted = DateTime.Now };
             if (!job.Institutions.Any(x => x.Served))
             {
                 throw new Refusal("Die Deklaration richtet sich an keine Institution, die der Verteiler beliefert.");
             }
 
             job.Key = Guid.NewGuid().ToString("N");
-            job.DeclarationId = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "-" + job.Key.Substring(0, 8);
+            job.DeclarationId = job.Accepted.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "-" + job.Key.Substring(0, 8);
             jobs.Add(job.Key, job);
             return job;
         }
@@ -310,8 +325,9 @@ namespace Distributor
 
         /// <summary>
         /// The distributor handed the data on: it issues the key and password for the result,
-        /// with a warning where an AHV salary's ALV income exceeds its AHV income. An institution
-        /// the declaration leaves to the company is not available here.
+        /// with a warning where an AHV salary's ALV income exceeds its AHV income, and with the
+        /// completion link where a pension fund lacks persons that have an AHV salary. An
+        /// institution the declaration leaves to the company is not available here.
         /// </summary>
         private WorkingStateType Working(Job job, Institution institution)
         {
@@ -322,23 +338,62 @@ namespace Distributor
 
             var warnings = Salaries(job, institution).Where(x => x.LocalName == "AHV-AVS-Salary" && Amount(x, "ALV-AC-Income") > Amount(x, "AHV-AVS-Income"))
                 .Select(x => Notification(2001, "Das ALV-Einkommen {0:0.00} übersteigt das AHV-Einkommen {1:0.00}.", Amount(x, "ALV-AC-Income"), Amount(x, "AHV-AVS-Income"))).ToArray();
-            var grant = new Grant { Job = job, Institution = institution, Key = Guid.NewGuid().ToString("N"), Password = Guid.NewGuid().ToString("N").Substring(0, 12) };
+            var missing = institution.Kind != "BVG-LPP" ? new string[0] : job.Persons
+                .Where(x => Elements(x, "AHV-AVS-Salary").Any() && !Elements(x, "BVG-LPP-Salary").Any(s => s.GetAttribute("institutionIDRef") == institution.Id))
+                .Select(x => Text(x, "Lastname") + " " + Text(x, "Firstname")).ToArray();
+            var grant = new Grant { Job = job, Institution = institution, Key = Guid.NewGuid().ToString("N"), Password = Guid.NewGuid().ToString("N").Substring(0, 12), Unreleased = missing.Length > 0 };
             grants.Add(grant.Key, grant);
+            var credentials = new CredentialsType { Key = grant.Key, Password = grant.Password };
             return new WorkingStateType
             {
                 institutionIDRef = institution.Id,
                 ItemElementName = ItemChoiceType2.SuccessResponse,
                 Item = new SuccessResponseType
                 {
-                    ResponseState = new ResponseStateType { Code = warnings.Length == 0 ? ResponseCodeType.ok : ResponseCodeType.warning, Warning = warnings.Length == 0 ? null : warnings },
-                    Result = new ResultType { Credentials = new CredentialsType { Key = grant.Key, Password = grant.Password } }
+                    ResponseState = new ResponseStateType
+                    {
+                        Code = warnings.Length == 0 ? ResponseCodeType.ok : ResponseCodeType.warning,
+                        Warning = warnings.Length == 0 ? null : warnings,
+                        Info = missing.Length == 0 ? null : new[] { Notification(2002, "Die Versicherungsdaten sind bei der Institution zu vervollständigen für: {0}.", string.Join(", ", missing)) }
+                    },
+                    Result = missing.Length == 0 ? new ResultType { Credentials = credentials } : null,
+                    CompletionAndResult = missing.Length == 0 ? null : new CompletionAndResultType
+                    {
+                        Completion = new CompletionType { Url = string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/completion/{1}", port, grant.Key), ExpiryDate = job.Accepted.AddDays(10) },
+                        Credentials = credentials
+                    }
                 }
             };
         }
 
         /// <summary>
+        /// The completion page: requesting it releases the institution's result.
+        /// </summary>
+        private void Complete(HttpListenerContext context)
+        {
+            var segments = context.Request.Url.AbsolutePath.Split('/');
+            Grant grant = null;
+            var found = segments.Length == 3 && segments[1] == "completion" && grants.TryGetValue(segments[2], out grant);
+            if (found)
+            {
+                grant.Unreleased = false;
+            }
+
+            Console.WriteLine("{0:HH:mm:ss} GET {1} -> {2}", DateTime.Now, context.Request.Url.AbsolutePath, found ? 200 : 404);
+            var bytes = Encoding.UTF8.GetBytes(found
+                ? "<html><body><p>Die Vervollständigung ist freigegeben.</p></body></html>"
+                : "<html><body><p>Unbekannte Vervollständigung.</p></body></html>");
+            context.Response.StatusCode = found ? 200 : 404;
+            context.Response.ContentType = "text/html; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        /// <summary>
         /// The institution's result: the number of persons with a salary for it and the sum of
-        /// their amounts; an institution without any salary answers with an error.
+        /// their amounts; an institution without any salary answers with an error, one whose
+        /// completion page was not requested yet with CompletionReleaseIsMissing.
         /// </summary>
         private SalaryResultType Result(string operation, DomainIdentificationType domain)
         {
@@ -355,7 +410,11 @@ namespace Distributor
             var persons = salaries.Select(x => x.ParentNode.ParentNode).Distinct().Count();
             var result = (SalaryResultBaseType)Activator.CreateInstance(kinds[kind][1]);
             object item;
-            if (persons == 0)
+            if (grant.Unreleased)
+            {
+                item = new BVGLPPMinimalResultStateType();
+            }
+            else if (persons == 0)
             {
                 item = new ErrorResponseType { QualityLevel = QualityLevelType.Level_2, ErrorEndUserInformation = string.Format(CultureInfo.CurrentCulture, "Die Deklaration enthält keine Löhne für die Institution '{0}'.", grant.Institution.Id) };
             }
@@ -454,6 +513,7 @@ namespace Distributor
             public string Key;
             public string DeclarationId;
             public bool Test;
+            public DateTime Accepted;
             public SalaryDeclarationType Declaration;
             public PlausibilityStateType State;
             public PlausibleNotificationsType Notifications;
@@ -490,6 +550,11 @@ namespace Distributor
             public Institution Institution;
             public string Key;
             public string Password;
+
+            /// <summary>
+            /// Whether the institution's data waits for its completion page to be requested.
+            /// </summary>
+            public bool Unreleased;
         }
 
         /// <summary>

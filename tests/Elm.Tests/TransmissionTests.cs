@@ -199,10 +199,11 @@ namespace Elm.Tests
                 new[] { "#AHV", "#BVG", "#FAK", "#KTG", "#UVG", "#UVGZ", "#QST-BE", "#QST-ZH", "Tax BE", "Tax ZH", "Statistic" },
                 states.States.Select(x => x.InstitutionId));
             Assert.Equal(ItemChoiceType2.NotAvailable, State(states, "#UVGZ").DistributorStatus);
-            Assert.All(states.States.Where(x => x.InstitutionId.StartsWith("#") && x.InstitutionId != "#UVGZ" || x.InstitutionId == "Statistic"), x => Assert.Equal(InstitutionStatusValue.Success, x.InstitutionStatus));
+            Assert.All(states.States.Where(x => x.InstitutionId.StartsWith("#") && x.InstitutionId != "#UVGZ" && x.InstitutionId != "#BVG" || x.InstitutionId == "Statistic"), x => Assert.Equal(InstitutionStatusValue.Success, x.InstitutionStatus));
             Assert.Equal(8, Files(entry, "GetResultFrom" + operation + "Response").Length);
-            Assert.True(entry.FullyConfirmed);
-            Assert.True(ArchiveProvider.ReadAllArchiveEntries().Single().FullyConfirmed);
+            // The pension fund waits for its completion.
+            Assert.False(entry.FullyConfirmed);
+            Assert.Equal(entry.LatestInstitutionFile, ArchiveProvider.ReadAllArchiveEntries().Single().LatestInstitutionFile);
 
             var result = new TransmissionDocument();
             Assert.True(result.LoadXmlFile(State(states, "#AHV").ResultXml), result.ErrorDescription);
@@ -224,12 +225,33 @@ namespace Elm.Tests
 
             var states = Feedback(entry);
 
-            Assert.Equal(asked + 3, Files(entry, "GetResultFromDeclareSalaryRequest").Length);
+            // The three set open and the pension fund, which waits for its completion.
+            Assert.Equal(asked + 4, Files(entry, "GetResultFromDeclareSalaryRequest").Length);
             Assert.Same(State(stored, "#AHV"), State(states, "#AHV"));
             Assert.Same(State(stored, "Tax BE"), State(states, "Tax BE"));
             Assert.Equal(InstitutionStatusValue.Success, State(states, "#FAK").InstitutionStatus);
             Assert.Equal(ItemChoiceType2.SuccessResponse, State(states, "#UVG").DistributorStatus);
-            Assert.True(entry.FullyConfirmed);
+            Assert.False(entry.FullyConfirmed);
+        }
+
+        [Fact]
+        public void CompletionIsOpenUntilItsPageIsRequested()
+        {
+            var entry = Declare();
+            Feedback(entry);
+            var bvg = State(Feedback(entry), "#BVG");
+
+            Assert.Equal(InstitutionStatusValue.CompletionReleaseIsMissing, bvg.InstitutionStatus);
+            Assert.Equal("Die Freigabe der Vervollständigung fehlt.", bvg.StatusMessage);
+            Assert.False(bvg.ProcessInDIAS);
+            Assert.False(entry.FullyConfirmed);
+
+            new WebClient().DownloadString(bvg.CompletionAndResult.Completion.Url);
+            bvg = State(Feedback(entry), "#BVG");
+
+            Assert.Equal(InstitutionStatusValue.Success, bvg.InstitutionStatus);
+            Assert.True(bvg.ProcessInDIAS);
+            Assert.True(ArchiveProvider.ReadAllArchiveEntries().Single().FullyConfirmed);
         }
 
         [Fact]
@@ -254,13 +276,14 @@ namespace Elm.Tests
             Assert.Equal(Level.Institution, ktg.Fault.Level);
             Assert.Contains("#KTG", ktg.Fault.ErrorEndUserInformation);
 
-            // DIAS takes the results of AHV (with persons), BVG and tax at source; the tax offices
-            // get no result query.
-            Assert.Equal(new[] { "#AHV", "#BVG", "#QST-BE", "#QST-ZH" }, states.States.Where(x => x.ProcessInDIAS).Select(x => x.InstitutionId));
+            // DIAS takes the results of AHV (with persons), BVG (once completed) and tax at source;
+            // the tax offices get no result query.
+            Assert.Equal(new[] { "#AHV", "#QST-BE", "#QST-ZH" }, states.States.Where(x => x.ProcessInDIAS).Select(x => x.InstitutionId));
             Assert.Equal(InstitutionStatusValue.NotSupported, State(states, "Tax ZH").InstitutionStatus);
             Assert.Equal(InstitutionType.Tax, State(states, "Tax ZH").Addessee.Name);
             Assert.Null(State(states, "Tax ZH").ResultXml);
-            Assert.True(entry.FullyConfirmed);
+            // Open only for the pension fund's completion.
+            Assert.False(entry.FullyConfirmed);
         }
 
         [Fact]

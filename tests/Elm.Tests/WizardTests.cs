@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -259,6 +260,8 @@ namespace Elm.Tests
         /// </summary>
         private static readonly Act Dias = page => Find<NavigationList>(page).Items.First(x => x.Tag is InstitutionState && ((InstitutionState)x.Tag).ProcessInDIAS).Selected = true;
 
+        private static readonly Act PensionFund = page => Find<NavigationList>(page).Items.First(x => x.Tag is InstitutionState && ((InstitutionState)x.Tag).InstitutionId == "#BVG").Selected = true;
+
         private static Act Row(int row)
         {
             return page =>
@@ -281,9 +284,24 @@ namespace Elm.Tests
             var entry = Transmitter.DeclareSalaryOrSynchronizeContract(document, false, false, null);
             for (var i = 0; i < statusQueries; i++)
             {
-                var states = Transmitter.GetStatusAndResultFromDeclareSalaryOrSynchronizeContract(entry, null);
-                if (states != null) ArchiveProvider.SaveNewInstitutionStates(entry, states);
+                Query(entry);
             }
+            return entry;
+        }
+
+        private static void Query(ArchiveEntry entry)
+        {
+            var states = Transmitter.GetStatusAndResultFromDeclareSalaryOrSynchronizeContract(entry, null);
+            if (states != null) ArchiveProvider.SaveNewInstitutionStates(entry, states);
+        }
+
+        /// <summary>
+        /// Opens the completion page that the pension fund's feedback links to, as the user does
+        /// in a browser.
+        /// </summary>
+        private static ArchiveEntry Complete(ArchiveEntry entry)
+        {
+            new WebClient().DownloadString(entry.LatestInstitutionStates.States.Single(x => x.InstitutionId == "#BVG").CompletionAndResult.Completion.Url);
             return entry;
         }
 
@@ -367,7 +385,7 @@ namespace Elm.Tests
 
             var entry = Archive().Single();
             Assert.Equal(SubmissionMode.Online, entry.SubmissionMode);
-            Assert.True(entry.FullyConfirmed);
+            Assert.NotNull(entry.LatestInstitutionFile);
         }
 
         [Fact]
@@ -412,13 +430,32 @@ namespace Elm.Tests
                 "PageFeedbackDetail", Do(page => Assert.Equal("DIAS", Find<NavigationPanel>(window).NextText), Back),
                 "PageFeedback", Back,
                 "PageMain", Exit);
+            Assert.NotNull(Archive().Single().LatestInstitutionFile);
+        }
+
+        [Fact]
+        public void CompletionShownInTheFeedbackDetailIsQueriedAgainOnceDone()
+        {
+            SentOnline(2);
+            Run(new string[0],
+                "PageMain", Do(page => Until(Message().Contains("neue Rückmeldungen")), Choose("lvwiCheckFeedback")),
+                "PageFeedback", Do(PensionFund, Next),
+                "PageFeedbackDetail", Do(page =>
+                {
+                    Assert.Equal("Status\nabfragen", Find<NavigationPanel>(window).NextText);
+                    var completion = Find<ConfirmationPanel>(page);
+                    Assert.True(completion.Visible);
+                    new WebClient().DownloadString(completion.ConfirmationLink + "?key=" + completion.Key + "&password=" + completion.Password);
+                }, Next),
+                "PageFeedback", Do(PensionFund, page => Assert.Equal("Die Lohndaten wurden erfolgreich verarbeitet.", Find<NavigationList>(page).SelectedItem.Values[1]), Back),
+                "PageMain", Exit);
             Assert.True(Archive().Single().FullyConfirmed);
         }
 
         [Fact]
         public void ArchiveIsListedSortedAndItsEntriesActedOn()
         {
-            SentOnline(1);
+            Complete(SentOnline(2));
             Thread.Sleep(1000);
             var suppressed = SentOnline(0);
             Act feedback = Choose("lvwiCheckFeedback");
@@ -469,7 +506,8 @@ namespace Elm.Tests
         [Fact]
         public void ResultIsCopiedForDias()
         {
-            var entry = SentOnline(2);
+            var entry = Complete(SentOnline(2));
+            Query(entry);
             Run(new string[0],
                 "PageMain", Choose("lvwiArchive"),
                 "PageSelectArchiveEntry", Next,
