@@ -8,7 +8,9 @@
 // each institution's result computed from the salaries declared for it. A pension fund (BVG-LPP) that
 // some person with an AHV salary has no salary for must have its data completed: its state carries a
 // completion link on this service (http://127.0.0.1:<port>/completion/<key>, open for ten days) and its
-// result is CompletionReleaseIsMissing until that page is requested, which releases it. Signed
+// result is CompletionReleaseIsMissing until that page is requested, which releases it. A canton's
+// tax office needs the data completed where persons live in that canton but work in another: its
+// state carries such a completion link too and names them. Signed
 // requests are checked; a request it cannot accept (unreadable, encrypted, badly signed, unknown job,
 // key or predecessor) gets a SOAP fault with an error response.
 using System;
@@ -311,8 +313,25 @@ namespace Distributor
             var taxOffice = job.Institutions.FirstOrDefault(x => x.Kind == "Tax");
             if (taxOffice != null)
             {
-                state.Tax = job.Persons.Where(x => Elements(x, "TaxSalary").Any()).Select(x => Text(x, "ResidenceCanton") ?? Text(x, "WorkplaceCanton")).Distinct().OrderBy(x => x)
-                    .Select(x => new TaxWorkingStateType { canton = x, ItemElementName = taxOffice.Served ? ItemChoiceType2.SuccessResponse : ItemChoiceType2.NotAvailable, Item = taxOffice.Served ? new TaxStateSuccessType { ResponseState = new ResponseStateType { Code = ResponseCodeType.ok } } : (object)new EmptyType() }).ToArray();
+                var taxed = job.Persons.Where(x => Elements(x, "TaxSalary").Any()).ToList();
+                state.Tax = taxed.Select(x => Text(x, "ResidenceCanton") ?? Text(x, "WorkplaceCanton")).Distinct().OrderBy(x => x).Select(canton =>
+                {
+                    if (!taxOffice.Served)
+                    {
+                        return new TaxWorkingStateType { canton = canton, ItemElementName = ItemChoiceType2.NotAvailable, Item = new EmptyType() };
+                    }
+
+                    // Persons who live in the canton but work in another are completed on the office's portal.
+                    var commuters = taxed.Where(x => Text(x, "ResidenceCanton") == canton && (Text(x, "WorkplaceCanton") ?? canton) != canton).Select(x => Text(x, "Lastname") + " " + Text(x, "Firstname")).ToArray();
+                    var success = new TaxStateSuccessType { ResponseState = new ResponseStateType { Code = ResponseCodeType.ok } };
+                    if (commuters.Length > 0)
+                    {
+                        success.ResponseState.Info = new[] { Notification(2003, "Die Steuerdaten sind beim Steueramt {0} zu vervollständigen für: {1}.", canton, string.Join(", ", commuters)) };
+                        success.CompletionAndResult = Completion(Issue(job, taxOffice, true));
+                    }
+
+                    return new TaxWorkingStateType { canton = canton, ItemElementName = ItemChoiceType2.SuccessResponse, Item = success };
+                }).ToArray();
             }
 
             return new PlausibleNotificationsType
@@ -341,9 +360,7 @@ namespace Distributor
             var missing = institution.Kind != "BVG-LPP" ? new string[0] : job.Persons
                 .Where(x => Elements(x, "AHV-AVS-Salary").Any() && !Elements(x, "BVG-LPP-Salary").Any(s => s.GetAttribute("institutionIDRef") == institution.Id))
                 .Select(x => Text(x, "Lastname") + " " + Text(x, "Firstname")).ToArray();
-            var grant = new Grant { Job = job, Institution = institution, Key = Guid.NewGuid().ToString("N"), Password = Guid.NewGuid().ToString("N").Substring(0, 12), Unreleased = missing.Length > 0 };
-            grants.Add(grant.Key, grant);
-            var credentials = new CredentialsType { Key = grant.Key, Password = grant.Password };
+            var grant = Issue(job, institution, missing.Length > 0);
             return new WorkingStateType
             {
                 institutionIDRef = institution.Id,
@@ -356,13 +373,31 @@ namespace Distributor
                         Warning = warnings.Length == 0 ? null : warnings,
                         Info = missing.Length == 0 ? null : new[] { Notification(2002, "Die Versicherungsdaten sind bei der Institution zu vervollständigen für: {0}.", string.Join(", ", missing)) }
                     },
-                    Result = missing.Length == 0 ? new ResultType { Credentials = credentials } : null,
-                    CompletionAndResult = missing.Length == 0 ? null : new CompletionAndResultType
-                    {
-                        Completion = new CompletionType { Url = string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/completion/{1}", port, grant.Key), ExpiryDate = job.Accepted.AddDays(10) },
-                        Credentials = credentials
-                    }
+                    Result = missing.Length == 0 ? new ResultType { Credentials = new CredentialsType { Key = grant.Key, Password = grant.Password } } : null,
+                    CompletionAndResult = missing.Length == 0 ? null : Completion(grant)
                 }
+            };
+        }
+
+        /// <summary>
+        /// Issues a key and password for the institution's data of the job.
+        /// </summary>
+        private Grant Issue(Job job, Institution institution, bool unreleased)
+        {
+            var grant = new Grant { Job = job, Institution = institution, Key = Guid.NewGuid().ToString("N"), Password = Guid.NewGuid().ToString("N").Substring(0, 12), Unreleased = unreleased };
+            grants.Add(grant.Key, grant);
+            return grant;
+        }
+
+        /// <summary>
+        /// The completion link on this service, open for ten days, with the grant's credentials.
+        /// </summary>
+        private CompletionAndResultType Completion(Grant grant)
+        {
+            return new CompletionAndResultType
+            {
+                Completion = new CompletionType { Url = string.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}/completion/{1}", port, grant.Key), ExpiryDate = grant.Job.Accepted.AddDays(10) },
+                Credentials = new CredentialsType { Key = grant.Key, Password = grant.Password }
             };
         }
 

@@ -282,6 +282,12 @@ namespace Elm.Tests
             Assert.Equal(InstitutionStatusValue.NotSupported, State(states, "Tax ZH").InstitutionStatus);
             Assert.Equal(InstitutionType.Tax, State(states, "Tax ZH").Addessee.Name);
             Assert.Null(State(states, "Tax ZH").ResultXml);
+            // Beispiel and Rossi live in BE and work in ZH: the BE tax office asks for completion.
+            Assert.Null(State(states, "Tax ZH").CompletionAndResult);
+            var taxBe = State(states, "Tax BE");
+            Assert.Equal(InstitutionStatusValue.NotSupported, taxBe.InstitutionStatus);
+            Assert.Contains("/completion/" + taxBe.CompletionAndResult.Credentials.Key, taxBe.CompletionAndResult.Completion.Url);
+            Assert.Equal("Die Lohndaten müssen bei der Institution vervollständigt werden.", taxBe.StatusMessage);
             // Open only for the pension fund's completion.
             Assert.False(entry.FullyConfirmed);
         }

@@ -260,7 +260,12 @@ namespace Elm.Tests
         /// </summary>
         private static readonly Act Dias = page => Find<NavigationList>(page).Items.First(x => x.Tag is InstitutionState && ((InstitutionState)x.Tag).ProcessInDIAS).Selected = true;
 
-        private static readonly Act PensionFund = page => Find<NavigationList>(page).Items.First(x => x.Tag is InstitutionState && ((InstitutionState)x.Tag).InstitutionId == "#BVG").Selected = true;
+        private static readonly Act PensionFund = Institution("#BVG");
+
+        private static Act Institution(string id)
+        {
+            return page => Find<NavigationList>(page).Items.First(x => x.Tag is InstitutionState && ((InstitutionState)x.Tag).InstitutionId == id).Selected = true;
+        }
 
         private static Act Row(int row)
         {
@@ -450,6 +455,21 @@ namespace Elm.Tests
                 "PageFeedback", Do(PensionFund, page => Assert.Equal("Die Lohndaten wurden erfolgreich verarbeitet.", Find<NavigationList>(page).SelectedItem.Values[1]), Back),
                 "PageMain", Exit);
             Assert.True(Archive().Single().FullyConfirmed);
+        }
+
+        [Fact]
+        public void TaxOfficeCompletionIsConfirmedByHand()
+        {
+            SentOnline(2);
+            Run(new string[0],
+                "PageMain", Do(page => Until(Message().Contains("neue Rückmeldungen")), Choose("lvwiCheckFeedback")),
+                "PageFeedback", Do(Institution("Tax BE"), Next),
+                "PageFeedbackDetail", Do(page => Assert.Equal("Manuell\nBestätigt", Find<NavigationPanel>(window).NextText), Next),
+                "PageFeedback", Do(Institution("Tax BE"), page => Assert.Equal("Die Vervollständigung wurde manuell bestätigt.", Find<NavigationList>(page).SelectedItem.Values[1]), Next),
+                "PageFeedbackDetail", Do(page => Assert.False(Find<NavigationPanel>(window).NextEnabled), Back),
+                "PageFeedback", Back,
+                "PageMain", Exit);
+            Assert.True(ArchiveProvider.ReadInstitutionStates(Archive().Single().LatestInstitutionFile).States.Single(x => x.InstitutionId == "Tax BE").ManualCompletion);
         }
 
         [Fact]

@@ -1538,17 +1538,20 @@ namespace Syvevia.Elm.BusinessLogic
                 {
                     var successResult = workingStatus.Item as TaxStateSuccessType;
 
-                    // Only ResponseState is copied over. The wrapper therefore carries no Result
-                    // or CompletionAndResult.
+                    // ResponseState and CompletionAndResult are copied over. The wrapper carries
+                    // no Result.
                     institutionState.DistributorSuccessResponse = new SuccessResponseType
                     {
-                        ResponseState = successResult.ResponseState
+                        ResponseState = successResult.ResponseState,
+                        CompletionAndResult = successResult.CompletionAndResult
                     };
 
                     institutionState.DistributorSuccessResponseCode = successResult.ResponseState.Code;
 
                     notifications.AddRange(GetNotification(Level.Distributor, NotificationSeverity.Warning, institutionState.DistributorSuccessResponse.ResponseState.Warning));
                     notifications.AddRange(GetNotification(Level.Distributor, NotificationSeverity.Info, institutionState.DistributorSuccessResponse.ResponseState.Info));
+
+                    institutionState.CompletionAndResult = institutionState.DistributorSuccessResponse.CompletionAndResult;
 
                     institutionState.InstitutionStatus = InstitutionStatusValue.NotSupported;
                 }

@@ -320,6 +320,7 @@ namespace Syvevia.Elm.Entities
     public class TaxStateSuccessType
     {
         public ResponseStateType ResponseState { get; set; }
+        public CompletionAndResultType CompletionAndResult { get; set; }
     }
 
     /// <summary>
