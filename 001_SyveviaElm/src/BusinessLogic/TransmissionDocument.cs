@@ -245,7 +245,7 @@ namespace Syvevia.Elm.BusinessLogic
 
         private static string ChildText(XmlElement element, string localName)
         {
-            var child = element.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == localName);
+            var child = Utils.GetChildNodeByName(element, localName);
             return child == null ? null : child.InnerText;
         }
 
