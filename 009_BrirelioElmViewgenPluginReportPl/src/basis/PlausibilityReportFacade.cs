@@ -38,7 +38,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.basis
 
 		override protected OutputFormat GetOutputFormat()
 		{
-			return OutputFormat.PDF;
+			return OutputFormat.XML;
 		}
 
 		override protected String GetOutputFilename(Options options, ViewgenDocument vd)

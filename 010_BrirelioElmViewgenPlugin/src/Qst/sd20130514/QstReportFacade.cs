@@ -55,7 +55,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 					writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.ERROR);
 					
 					writer.WriteLine("", LogLevel.ERROR);
-					writer.WriteLine(GetUsageString(), LogLevel.ERROR);
+					writer.WriteLine(GetUsageString());
 				}
 			} else {
 				writer.WriteLine("The XML file does not contain any data for " + GetName() + "!");
