@@ -61,7 +61,7 @@ namespace Brirelio.Elm.Viewgen.Shared
                                     if (targetSecurityTokenId.Equals(sourceId))
                                     {
                                         //Found securityToken to verify
-                                        x509Certificate =new X509Certificate2(Encoding.GetEncoding("utf-8").GetBytes(securityToken.InnerText));
+                                        x509Certificate =new X509Certificate2(Convert.FromBase64String(securityToken.InnerText));
                                         var txSigdata = new System.Security.Cryptography.Xml.KeyInfoX509Data(x509Certificate);
                                         var newKeyInfo = new System.Security.Cryptography.Xml.KeyInfo();
                                         newKeyInfo.AddClause(txSigdata);
