@@ -35,7 +35,7 @@ namespace Elm.Tests
             return writer.ToString();
         }
 
-        private static string PdfText(string pdf)
+        internal static string PdfText(string pdf)
         {
             Assert.True(File.Exists(pdf), pdf + " missing");
             var start = new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
