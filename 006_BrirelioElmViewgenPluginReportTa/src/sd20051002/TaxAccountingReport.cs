@@ -83,8 +83,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 			// check assertions
 			try
 			{
-				// A validation failure is only reported and does not stop the PDF from being
-				// generated.
+				// A validation failure is only reported here; the barcode generator's own
+				// validation below then stops the PDF from being generated.
 				XmlValidator.ValidateDocument(vd);
 			}
 			catch (Exception e)
@@ -134,7 +134,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 			SortedList arguments = new SortedList();
 
 			SignatureCheckerResult checkerResult = SignatureChecker.CheckSignature(vd);
-			// NO_MATCH and INVALID are both shown to the stylesheet as a broken signature.
+			// Broken and InvalidCertificates are both shown to the stylesheet as a broken signature.
 			switch (checkerResult.SignatureStatus)
 			{
 				case SignatureCheckerResult.Status.Valid:

@@ -42,9 +42,9 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 			reportInfo.StartIndex = options2.StartIndex;
 			reportInfo.EndIndex = options2.EndIndex;
 			reportInfo.SummaryPage = options2.LastPage;
-			reportInfo.OutputFilename = Utils.SlashToBackslash(GetOutputFilename(options, vd));
+			reportInfo.OutputFilename = Utils.BackslashToSlash(GetOutputFilename(options, vd));
 			if (options2.TempDirectory != null)
-				reportInfo.TempDirectory = Utils.SlashToBackslash(options2.TempDirectory);
+				reportInfo.TempDirectory = Utils.BackslashToSlash(options2.TempDirectory);
 
 			if (!Directory.Exists(reportInfo.TempDirectory))
 				Directory.CreateDirectory(reportInfo.TempDirectory);
@@ -164,7 +164,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
             {
                 Utils.GetLoggingObject(writer).WriteLine("Invalid parameters for specified plugin:", LogLevel.INFO);
                 Utils.GetLoggingObject(writer).WriteLine("", LogLevel.INFO);
-                Utils.GetLoggingObject(writer).WriteLine(GetUsageString(), LogLevel.INFO);
+                Utils.GetLoggingObject(writer).WriteLine(GetUsageString());
             }
         }
 

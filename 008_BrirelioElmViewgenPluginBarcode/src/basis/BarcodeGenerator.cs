@@ -87,6 +87,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         #endregion
         protected string sdNamespace = "";
         protected ViewgenDocument currentDoc;
+        /// <summary>
+        /// The entries of BarcodeImageInfos.xml gathered by the range overload.
+        /// </summary>
+        protected string imageInfos = "";
         public virtual string Stylesheet { get => null; }
 
         protected XslCompiledTransform Xslt
@@ -102,8 +106,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                     // resources through the resolver.
                     settings.EnableDocumentFunction = true;
                     var resolver = new XmlResourceResolver(typeof(IPlugin));
-                    xslt = new XslCompiledTransform();
-                    xslt.Load(new XmlTextReader(resolver.GetManifestResourceStream(Stylesheet)), settings, resolver);
+                    // Set only once loaded, so a caller on another thread never gets it empty.
+                    var transform = new XslCompiledTransform();
+                    transform.Load(new XmlTextReader(resolver.GetManifestResourceStream(Stylesheet)), settings, resolver);
+                    xslt = transform;
                 }
                 return xslt;
             }
@@ -252,24 +258,37 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         {
             BarcodeImages images = GenerateBarcodeImages(vd, personIndex, verbose);
             if (images == null) return;
-            // An empty directory yields paths beginning with a backslash, which resolve to the
-            // root of the current drive.
+            // An empty directory yields paths beginning with "/", which resolve to the root
+            // folder.
             if (!string.IsNullOrEmpty(outputDirectory))
                 Directory.CreateDirectory(outputDirectory);
             for (int i = 0; i < images.TaxSalaryImages.Count; i++)
             {
                 images.TaxSalaryImages[i].bildSeite1.Save(outputDirectory +
-                    "\\" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
+                    "/" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
                 images.TaxSalaryImages[i].bildSeite2.Save(outputDirectory +
-                    "\\" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                    "/" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                imageInfos += ImageInfo(filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1), imageFormat);
              }
             for (int i = 0; i < images.TaxAnnuityImages.Count; i++)
             {
                 images.TaxAnnuityImages[i].bildSeite1.Save(outputDirectory +
-                    "\\" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
+                    "/" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
                 images.TaxAnnuityImages[i].bildSeite2.Save(outputDirectory +
-                    "\\" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                    "/" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                imageInfos += ImageInfo(filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0, imageFormat);
             }
+        }
+
+        /// <summary>
+        /// The entry of one image pair in BarcodeImageInfos.xml, named like its files without the
+        /// page part.
+        /// </summary>
+        private static string ImageInfo(string name, ImageFormat imageFormat)
+        {
+            string extension = "." + imageFormat.ToString().ToLower();
+            return "<BarcodeImageInfo name=\"" + name + "\"><Anzahl>2</Anzahl><BarcodeFileNames><Filename id=\"1\">" + name + "_p1" + extension +
+                "</Filename><Filename id=\"2\">" + name + "_p2" + extension + "</Filename></BarcodeFileNames></BarcodeImageInfo>";
         }
 
         /// <summary>
@@ -309,14 +328,19 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         }
 
         /// <summary>
-        /// Both bounds are inclusive and 1-based.
+        /// Both bounds are inclusive and 1-based. The image pairs of the range are listed in
+        /// BarcodeImageInfos.xml beside them.
         /// </summary>
         public virtual void GenerateBarcodeFiles(ViewgenDocument vd, int personIndexStart, int personIndexEnd, string outputDirectory, string filePrefix, ImageFormat imageFormat, bool verbose)
         {
+            imageInfos = "";
             for (int i = personIndexStart; i <= personIndexEnd; i++)
             {
                 GenerateBarcodeFiles(vd, i, outputDirectory, filePrefix, imageFormat, verbose);
             }
+            if (!string.IsNullOrEmpty(outputDirectory))
+                Directory.CreateDirectory(outputDirectory);
+            File.WriteAllText(outputDirectory + "/BarcodeImageInfos.xml", "<BarcodeImageInfos>" + imageInfos + "</BarcodeImageInfos>");
         }
 
         public void GenerateBarcodeFiles(ViewgenDocument vd, string outputDirectory,string filePrefix, ImageFormat imageFormat, bool verbose)
@@ -432,8 +456,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         }
 
         /// <summary>
-        /// Re-renders b into a DIB section of the given depth through a GDI blit. Only 1 and 8 bits
-        /// per pixel are accepted.
+        /// Re-renders b into a DIB section of the given depth through a GDI blit (1 bit per pixel
+        /// without GDI, see below). Only 1 and 8 bits per pixel are accepted.
         /// </summary>
         private static Bitmap CopyToBpp(Bitmap b, int bpp)
         {
@@ -442,6 +466,25 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                 case 1:
                 case 8:
                     int w = b.Width, h = b.Height;
+                    // Mono lacks the gdi32/user32 functions below, so the 1 bpp copy is made by
+                    // hand: the blit into the DIB section sets each pixel to the nearer colour of
+                    // its black and white colour table, which is white when R + G + B > 382.
+                    if (bpp == 1)
+                    {
+                        var oneBit = new Bitmap(w, h, PixelFormat.Format1bppIndexed);
+                        var data = oneBit.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, oneBit.PixelFormat);
+                        var rows = new byte[data.Stride * h];
+                        for (int y = 0; y < h; y++)
+                            for (int x = 0; x < w; x++)
+                            {
+                                var c = b.GetPixel(x, y);
+                                if (c.R + c.G + c.B > 382)
+                                    rows[y * data.Stride + x / 8] |= (byte)(0x80 >> (x % 8));
+                            }
+                        Marshal.Copy(rows, 0, data.Scan0, rows.Length);
+                        oneBit.UnlockBits(data);
+                        return oneBit;
+                    }
                     var hbm = b.GetHbitmap();
                     var bmi = new BitmapInfo();
                     bmi.biSize = 40;

@@ -52,7 +52,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             {
                 writer.WriteLine("Invalid parameters for specified plugin:", LogLevel.INFO);
                 writer.WriteLine("", LogLevel.INFO);
-                writer.WriteLine(GetUsageString(), LogLevel.INFO);
+                writer.WriteLine(GetUsageString());
             }
         }
         public override Version GetSupportedVersion()
