@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Syvevia.Elm.BusinessLogic;
@@ -28,15 +27,6 @@ namespace Elm.Tests
             Directory.Delete(dir, true);
         }
 
-        private static string PdfText(string pdf)
-        {
-            var start = new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process process = Process.Start(start))
-            {
-                return process.StandardOutput.ReadToEnd();
-            }
-        }
-
         /// <summary>
         /// The report's PDFs by their name's end ("_1-1.pdf"), each as pdftotext's layout text.
         /// </summary>
@@ -47,7 +37,7 @@ namespace Elm.Tests
             return Directory.GetFiles(dir, name + "*.pdf").OrderBy(x => x).Select(x => new[]
             {
                 Path.GetFileName(x).Substring(name.Length),
-                PdfText(x),
+                ReportPluginTests.PdfText(x),
             }).ToArray();
         }
 
