@@ -64,14 +64,18 @@ namespace Distributor
     }
 
     /// <summary>
-    /// A request the service refuses; it becomes a SOAP fault whose detail is an error response.
+    /// A request the service refuses; it becomes a SOAP fault whose detail is an error response
+    /// with one notification: the reason under its own description code.
     /// </summary>
     internal sealed class Refusal : Exception
     {
-        public Refusal(string message, params object[] args)
+        public Refusal(int code, string message, params object[] args)
             : base(string.Format(CultureInfo.CurrentCulture, message, args))
         {
+            Code = code;
         }
+
+        public int Code { get; private set; }
     }
 
     internal sealed class DistributorService
@@ -133,19 +137,19 @@ namespace Distributor
                 }
                 catch (XmlException ex)
                 {
-                    throw new Refusal("Die Anfrage ist kein XML-Dokument: {0}", ex.Message);
+                    throw new Refusal(3001, "Die Anfrage ist kein XML-Dokument: {0}", ex.Message);
                 }
 
                 var message = request.GetElementsByTagName("Body", Soap).OfType<XmlElement>().SelectMany(x => x.ChildNodes.OfType<XmlElement>()).FirstOrDefault();
                 if (message == null)
                 {
-                    throw new Refusal("Die Anfrage enthält keine SOAP-Nachricht.");
+                    throw new Refusal(3002, "Die Anfrage enthält keine SOAP-Nachricht.");
                 }
 
                 operation = message.LocalName;
                 if (message.NamespaceURI == EncryptedXml.XmlEncNamespaceUrl)
                 {
-                    throw new Refusal("Verschlüsselte Anfragen kann dieser Verteiler nicht entschlüsseln; bitte ohne Verschlüsselung senden.");
+                    throw new Refusal(3003, "Verschlüsselte Anfragen kann dieser Verteiler nicht entschlüsseln; bitte ohne Verschlüsselung senden.");
                 }
 
                 CheckSignature(request);
@@ -160,7 +164,8 @@ namespace Distributor
                 fault.AppendChild(answer.CreateElement("faultstring")).InnerText = ex.Message;
                 if (ex is Refusal)
                 {
-                    var error = new ErrorResponseType { QualityLevel = QualityLevelType.Level_1, ErrorEndUserInformation = ex.Message };
+                    var reason = new NotificationType1 { QualityLevel = QualityLevelType.Level_1, DescriptionCode = ((Refusal)ex).Code.ToString(CultureInfo.InvariantCulture), Description = ex.Message };
+                    var error = new ErrorResponseType { QualityLevel = QualityLevelType.Level_1, ErrorEndUserInformation = ex.Message, Notification = new[] { reason } };
                     Write(fault.AppendChild(answer.CreateElement("detail")), error, new XmlRootAttribute("ErrorResponse") { Namespace = SalaryDeclarationNamespaces.ConsumerServiceTypes });
                 }
 
@@ -219,7 +224,7 @@ namespace Distributor
                 case "GetResultFromSynchronizeContractRequest":
                     return new GetResultFromSynchronizeContractResponse { SalaryResult = Result("SynchronizeContract", Read<GetResultFromSynchronizeContractRequest>(message).DomainIdentification) };
                 default:
-                    throw new Refusal("Die Operation '{0}' bietet dieser Verteiler nicht an.", message.LocalName);
+                    throw new Refusal(3004, "Die Operation '{0}' bietet dieser Verteiler nicht an.", message.LocalName);
             }
         }
 
@@ -231,19 +236,19 @@ namespace Distributor
         {
             if (declaration == null || declaration.Company == null || declaration.Company.Institutions == null)
             {
-                throw new Refusal("Die Anfrage enthält keine Lohndeklaration.");
+                throw new Refusal(3005, "Die Anfrage enthält keine Lohndeklaration.");
             }
 
             var predecessor = substitution == null ? null : substitution.PredecessorDeclarationIDWithAcceptedState;
             if (!string.IsNullOrEmpty(predecessor) && !jobs.Values.Any(x => x.DeclarationId == predecessor))
             {
-                throw new Refusal("Die zu ersetzende Deklaration '{0}' ist nicht bekannt.", predecessor);
+                throw new Refusal(3006, "Die zu ersetzende Deklaration '{0}' ist nicht bekannt.", predecessor);
             }
 
             var job = new Job { Operation = operation, Declaration = declaration, Test = context != null && context.TestCase != null, Accepted = DateTime.Now };
             if (!job.Institutions.Any(x => x.Served))
             {
-                throw new Refusal("Die Deklaration richtet sich an keine Institution, die der Verteiler beliefert.");
+                throw new Refusal(3007, "Die Deklaration richtet sich an keine Institution, die der Verteiler beliefert.");
             }
 
             job.Key = Guid.NewGuid().ToString("N");
@@ -261,7 +266,7 @@ namespace Distributor
             Job job;
             if (jobKey == null || !jobs.TryGetValue(jobKey, out job) || job.Operation != operation)
             {
-                throw new Refusal("Der Auftrag '{0}' ist nicht bekannt.", jobKey);
+                throw new Refusal(3008, "Der Auftrag '{0}' ist nicht bekannt.", jobKey);
             }
 
             if (job.State == null)
@@ -437,7 +442,7 @@ namespace Distributor
             if (identification == null || identification.Key == null || !grants.TryGetValue(identification.Key, out grant) || grant.Password != identification.Password
                 || grant.Job.Operation != operation || kinds[grant.Institution.Kind][0] != identification.GetType())
             {
-                throw new Refusal("Schlüssel oder Passwort sind ungültig.");
+                throw new Refusal(3009, "Schlüssel oder Passwort sind ungültig.");
             }
 
             var kind = grant.Institution.Kind;
@@ -493,7 +498,7 @@ namespace Distributor
             signedXml.LoadXml(signature);
             if (token == null || !signedXml.CheckSignature(new X509Certificate2(Convert.FromBase64String(token.InnerText)), true))
             {
-                throw new Refusal("Die Signatur der Anfrage ist ungültig.");
+                throw new Refusal(3010, "Die Signatur der Anfrage ist ungültig.");
             }
         }
 
@@ -505,7 +510,7 @@ namespace Distributor
             }
             catch (InvalidOperationException ex)
             {
-                throw new Refusal("Die Nachricht '{0}' ist nicht lesbar: {1}", message.LocalName, ex.InnerException == null ? ex.Message : ex.InnerException.Message);
+                throw new Refusal(3011, "Die Nachricht '{0}' ist nicht lesbar: {1}", message.LocalName, ex.InnerException == null ? ex.Message : ex.InnerException.Message);
             }
         }
 

@@ -331,6 +331,9 @@ namespace Elm.Tests
             Assert.Equal(Level.Transmission, ex.Fault.Level);
             Assert.Equal("Anfrage (Client)", ex.Fault.CodeDescription);
             Assert.Contains("D-unbekannt", ex.Fault.ErrorEndUserInformation);
+            var reason = Assert.Single(ex.Fault.Notifications);
+            Assert.Equal(3006, reason.Code);
+            Assert.Equal(ex.Fault.ErrorEndUserInformation, reason.Description);
             Assert.Empty(ArchiveProvider.ReadAllArchiveEntries());
         }
 
