@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Brirelio.Elm.Viewgen.Shared;
 using ICSharpCode.SharpZipLib.Zip;
@@ -102,6 +103,39 @@ namespace Elm.Tests
                 {
                     Assert.Equal((pdf417.OutBits[y / 3 * stride + x / 8] & 0x80 >> x % 8) != 0, image.GetPixel(x, y).R < 128);
                 }
+            }
+        }
+
+        [Fact]
+        public void Sd20200220ImagesAreNamedForThePersonAndHoldItsCertificate()
+        {
+            Directory.CreateDirectory(dir);
+            string input = Path.Combine(dir, "sd20200220.xml");
+            File.WriteAllText(input, Regex.Replace(File.ReadAllText(DataLayerTests.Sample), "<AHV-AVS-FreeIncome>[^<]*</AHV-AVS-FreeIncome>", "")
+                .Replace("/20130514/", "/20200220/").Replace("<Lastname>Rossi</Lastname>", "<Lastname>Bianchi</Lastname>"));
+            var plugin = (AbstractPlugin)typeof(IPlugin).Assembly.CreateInstance("Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220.BarcodeGeneratorFacade");
+            string output = Path.Combine(dir, "out");
+            plugin.Invoke(new ViewgenDocument(input), new[] { "-o", output, "-s", "2", "-e", "3" }, new StringWriter(), ImageFormat.Jpeg);
+
+            var names = new[] { "756.9876.5432.10BeispielBeat2M1975-09-30TaxSalary1", "756.5555.4444.33BianchiLuca3M1990-02-15TaxSalary1" };
+            var files = names.SelectMany(x => new[] { "bcd_" + x + "_b01.Jpeg", "bcd_" + x + "_b02.Jpeg" }).ToArray();
+            Assert.Equal(files.Concat(new[] { "BarcodeImageInfos.xml" }).OrderBy(x => x), Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(x => x));
+            var infos = XDocument.Load(Path.Combine(output, "BarcodeImageInfos.xml")).Root.Elements("BarcodeImageInfo").ToList();
+            Assert.Equal(names, infos.Select(x => x.Attribute("name").Value));
+            Assert.Equal(new[] { "1", "1" }, infos.Select(x => x.Element("Anzahl").Value));
+            Assert.All(infos, x => Assert.NotEmpty(x.Element("BarcodeID").Value));
+            Assert.Equal(files, infos.Descendants("Filename").Select(x => x.Value));
+
+            byte[] symbol = Read(new Bitmap(Path.Combine(output, files[2])));
+            using (var zip = new ZipInputStream(new MemoryStream(symbol, 14, symbol.Length - 14)))
+            {
+                Assert.Equal("txab", zip.GetNextEntry().Name);
+                XNamespace txab = "http://www.brirelio.ch/schema/sd/20200220/SalaryDeclarationTxAB";
+                var payload = XDocument.Load(zip).Root;
+                Assert.Equal(txab + "TxAB", payload.Name);
+                Assert.Equal("Bianchi", payload.Descendants(txab + "Lastname").Single().Value);
+                Assert.Equal("8428.50", payload.Element(txab + "NetIncome").Value);
+                Assert.Equal("Petra Lohn", payload.Descendants(txab + "Person").Single().Value);
             }
         }
     }

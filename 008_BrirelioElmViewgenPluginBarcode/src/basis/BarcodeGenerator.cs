@@ -13,8 +13,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
 {
     /// <summary>
     /// Builds a pair of PDF417 images per tax-salary and per annuity entry of one person and writes
-    /// them to files. The compiled stylesheet is cached in a static field, so all instances share
-    /// the first one loaded.
+    /// them to files. Each instance compiles its own Stylesheet once, when first used.
     /// </summary>
     public class BarcodeGenerator
     {
@@ -43,7 +42,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         /// Name of the single entry inside the zip archive that carries the transformed text.
         /// </summary>
         protected const string ZIPENTRY_TEXT = "txab";
-        protected static XslCompiledTransform xslt;
+        protected XslCompiledTransform xslt;
         #region Required by certain Windows ressources
         [DllImport("gdi32.dll")]
         public static extern bool DeleteObject(IntPtr hObject);
@@ -97,8 +96,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         {
             get
             {
-                // The cache is filled once per process. A subclass returning a different
-                // Stylesheet after the first load still gets the cached transform.
+                // Filled once per instance from this generator's own Stylesheet.
                 if (xslt == null)
                 {
                     var settings = XsltSettings.Default;
