@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Syvevia.Elm.BusinessLogic;
@@ -39,6 +40,18 @@ namespace Elm.Tests
             return process;
         }
 
+        private static bool Listening()
+        {
+            try
+            {
+                using (new TcpClient("localhost", 389)) return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
         [Fact]
         public void FirstStartFindsTheUserInTheDirectory()
         {
@@ -71,6 +84,8 @@ namespace Elm.Tests
                     // Port 389 may be held by the system's slapd (service slapd stop).
                     var started = ready.Wait(TimeSpan.FromSeconds(30));
                     lock (log) Assert.True(started && log.ToString().Contains("slapd starting"), "slapd did not start:\n" + log);
+                    // slapd logs that it starts before it listens.
+                    for (var tries = 0; !Listening() && tries < 100; tries++) Thread.Sleep(100);
 
                     var user = ActiveDirectoryProvider.GetUserInformationFromActiveDirectory(Environment.UserDomainName, Environment.UserName);
 

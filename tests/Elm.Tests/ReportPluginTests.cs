@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text;
 using Brirelio.Elm.Viewgen.Shared;
 using Xunit;
 
@@ -38,7 +39,7 @@ namespace Elm.Tests
         internal static string PdfText(string pdf)
         {
             Assert.True(File.Exists(pdf), pdf + " missing");
-            var start = new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+            var start = new ProcessStartInfo("pdftotext", "-layout -enc UTF-8 \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
             using (Process process = Process.Start(start))
             {
                 string text = process.StandardOutput.ReadToEnd();

@@ -80,6 +80,7 @@ namespace Elm.Tests
         private static void Run(string[] args, params object[] steps)
         {
             Exception failure = null;
+            string shown = null;
             var ended = new ManualResetEventSlim();
             ui.Add(() =>
             {
@@ -97,12 +98,20 @@ namespace Elm.Tests
                         var dialog = forms.FirstOrDefault(x => x != window && x.Visible);
                         if (busy || window == null || next >= steps.Length)
                         {
+                            // After a failure the program is closed until it ends: a close while
+                            // a wait page runs is refused.
+                            if (!busy && window != null && failure != null)
+                            {
+                                if (dialog != null) dialog.Close();
+                                window.Close();
+                            }
                             return;
                         }
                         busy = true;
                         try
                         {
                             var page = Descendants(window).OfType<WizardPage>().FirstOrDefault(x => x.Visible);
+                            shown = "step " + steps[next] + ", shown: " + (dialog != null ? dialog.Text : page == null ? "-" : page.Name);
                             if ((string)steps[next] == "dialog" ? dialog != null : dialog == null && page != null && page.Name == (string)steps[next] && window.PagesShown != actedAt)
                             {
                                 try
@@ -124,8 +133,6 @@ namespace Elm.Tests
                         {
                             failure = failure ?? ex;
                             next = steps.Length;
-                            if (dialog != null) dialog.Close();
-                            window.Close();
                         }
                         busy = false;
                     };
@@ -141,7 +148,7 @@ namespace Elm.Tests
                 }
                 ended.Set();
             });
-            Assert.True(ended.Wait(TimeSpan.FromMinutes(4)), "The program did not end.");
+            Assert.True(ended.Wait(TimeSpan.FromMinutes(4)), "The program did not end (" + shown + (failure == null ? "" : "; " + failure.Message) + ").");
             if (failure != null)
             {
                 throw new Exception("Failed: " + failure.Message, failure);
