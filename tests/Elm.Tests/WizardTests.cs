@@ -111,7 +111,7 @@ namespace Elm.Tests
                         try
                         {
                             var page = Descendants(window).OfType<WizardPage>().FirstOrDefault(x => x.Visible);
-                            shown = "step " + steps[next] + ", shown: " + (dialog != null ? dialog.Text : page == null ? "-" : page.Name);
+                            shown = "waiting for " + steps[next] + ", shown: " + (dialog != null ? dialog.Text : page == null ? "-" : page.Name);
                             if ((string)steps[next] == "dialog" ? dialog != null : dialog == null && page != null && page.Name == (string)steps[next] && window.PagesShown != actedAt)
                             {
                                 try
@@ -126,7 +126,7 @@ namespace Elm.Tests
                             }
                             else if (DateTime.Now - started > TimeSpan.FromMinutes(2))
                             {
-                                throw new TimeoutException("Waiting for " + steps[next] + ", shown: " + (page == null ? "-" : page.Name) + " " + Message());
+                                throw new TimeoutException(shown + " " + Message());
                             }
                         }
                         catch (Exception ex)
