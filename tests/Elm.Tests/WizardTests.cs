@@ -40,6 +40,9 @@ namespace Elm.Tests
             Settings.Default.ReportFolder = reports;
             Settings.Default.EndpointType = "Test";
             Settings.Default.FirstStart = false;
+            // Mono's file dialog opens in the folder it showed last or, once that is gone (as a
+            // test's folder is), on the desktop; without a desktop folder it stops at a message box.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         }
 
         public void Dispose()
