@@ -112,7 +112,7 @@ namespace Elm.Tests
             Directory.CreateDirectory(dir);
             string input = Path.Combine(dir, "sd20200220.xml");
             File.WriteAllText(input, Regex.Replace(File.ReadAllText(DataLayerTests.Sample), "<AHV-AVS-FreeIncome>[^<]*</AHV-AVS-FreeIncome>", "")
-                .Replace("/20130514/", "/20200220/").Replace("<Lastname>Rossi</Lastname>", "<Lastname>Bianchi</Lastname>"));
+                .Replace("/20130514/", "/20200220/").Replace("UID-BFS>", "UID>").Replace("<Lastname>Rossi</Lastname>", "<Lastname>Bianchi</Lastname>"));
             var plugin = (AbstractPlugin)typeof(IPlugin).Assembly.CreateInstance("Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220.BarcodeGeneratorFacade");
             string output = Path.Combine(dir, "out");
             plugin.Invoke(new ViewgenDocument(input), new[] { "-o", output, "-s", "2", "-e", "3" }, new StringWriter(), ImageFormat.Jpeg);
@@ -135,6 +135,7 @@ namespace Elm.Tests
                 Assert.Equal(txab + "TxAB", payload.Name);
                 Assert.Equal("Bianchi", payload.Descendants(txab + "Lastname").Single().Value);
                 Assert.Equal("8428.50", payload.Element(txab + "NetIncome").Value);
+                Assert.Equal("CHE-109.322.551", payload.Element(txab + "Employer").Element(txab + "Uid").Value);
                 Assert.Equal("Petra Lohn", payload.Descendants(txab + "Person").Single().Value);
             }
         }
