@@ -262,19 +262,17 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                 Directory.CreateDirectory(outputDirectory);
             for (int i = 0; i < images.TaxSalaryImages.Count; i++)
             {
-                images.TaxSalaryImages[i].bildSeite1.Save(outputDirectory +
-                    "/" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
-                images.TaxSalaryImages[i].bildSeite2.Save(outputDirectory +
-                    "/" + filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1) + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
-                imageInfos += ImageInfo(filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1), imageFormat);
+                string name = filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1);
+                images.TaxSalaryImages[i].bildSeite1.Save(outputDirectory + "/" + name + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
+                images.TaxSalaryImages[i].bildSeite2.Save(outputDirectory + "/" + name + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                imageInfos += ImageInfo(name, imageFormat);
              }
             for (int i = 0; i < images.TaxAnnuityImages.Count; i++)
             {
-                images.TaxAnnuityImages[i].bildSeite1.Save(outputDirectory +
-                    "/" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
-                images.TaxAnnuityImages[i].bildSeite2.Save(outputDirectory +
-                    "/" + filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0 + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
-                imageInfos += ImageInfo(filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0, imageFormat);
+                string name = filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0;
+                images.TaxAnnuityImages[i].bildSeite1.Save(outputDirectory + "/" + name + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
+                images.TaxAnnuityImages[i].bildSeite2.Save(outputDirectory + "/" + name + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                imageInfos += ImageInfo(name, imageFormat);
             }
         }
 
