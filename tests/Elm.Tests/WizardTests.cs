@@ -287,13 +287,13 @@ namespace Elm.Tests
         }
 
         /// <summary>
-        /// Sends the sample online as the program does, then asks for its status (pending at the
-        /// first query, with the results at the second).
+        /// Sends the sample (changed, if asked) online as the program does, then asks for its
+        /// status (pending at the first query, with the results at the second).
         /// </summary>
-        private static ArchiveEntry SentOnline(int statusQueries)
+        private static ArchiveEntry SentOnline(int statusQueries, Func<string, string> change = null)
         {
             var file = Path.Combine(ArchiveProvider.CreateWorkingDirectory(), "ELM.xml");
-            File.Copy(DataLayerTests.Sample, file);
+            File.WriteAllText(file, (change ?? (x => x))(File.ReadAllText(DataLayerTests.Sample)));
             var document = new TransmissionDocument();
             document.LoadXmlFile(file);
             var entry = Transmitter.DeclareSalaryOrSynchronizeContract(document, false, false, null);
@@ -404,6 +404,24 @@ namespace Elm.Tests
         }
 
         [Fact]
+        public void RefusedTransmissionShowsTheServicesFault()
+        {
+            Run(new[] { DataLayerTests.Sample },
+                "PageSelectXmlFile", Next,
+                "PageTransmissionOptions", Next,
+                "PageSelectAddressee", Do(page =>
+                {
+                    foreach (DataGridViewRow row in Find<DataGridView>(page).Rows) ((Addressee)row.DataBoundItem).ProcessByDistributor = false;
+                }, Next),
+                "PageFault", Do(page =>
+                {
+                    Assert.Equal("Anfrage (Client)", page.Controls["lblCode"].Text);
+                    Assert.Equal("Qualitätsstufe 1", page.Controls["lblLocation"].Text);
+                }, page => window.Close()));
+            Assert.Empty(Archive());
+        }
+
+        [Fact]
         public void DeclarationIsSavedOfflineAsTestAndThenReplaced()
         {
             var file = Path.Combine(dir, "OhneQuellensteuer.xml");
@@ -438,9 +456,16 @@ namespace Elm.Tests
         [Fact]
         public void FeedbackFetchedInTheBackgroundIsListedWithDetails()
         {
-            SentOnline(1);
+            SentOnline(1, x => Regex.Replace(x, "<KTG-AMC-Salaries>.*?</KTG-AMC-Salaries>", string.Empty, RegexOptions.Singleline));
             Run(new string[0],
                 "PageMain", Do(page => Until(Message().Contains("neue Rückmeldungen")), Choose("lvwiCheckFeedback")),
+                "PageFeedback", Do(Institution("#KTG"), Next),
+                "PageFeedbackDetail", Do(page =>
+                {
+                    var error = Find<Panel>(page, "pnlError");
+                    Assert.Equal("Institution", error.Controls["lblCode"].Text);
+                    Assert.Equal("Qualitätsstufe 2", error.Controls["lblLocation"].Text);
+                }, Back),
                 "PageFeedback", Do(Dias, Next),
                 "PageFeedbackDetail", Do(page => Assert.Equal("DIAS", Find<NavigationPanel>(window).NextText), Back),
                 "PageFeedback", Back,
@@ -526,7 +551,12 @@ namespace Elm.Tests
                     Find<ToolStrip>(page).Items["tcmdSelectNone"].PerformClick();
                     Next(page);
                     Assert.Equal("Sie müssen mindestens eine Person auswählen.", Message());
-                    Find<ToolStrip>(page).Items["tcmdSelectAll"].PerformClick();
+                    // The first person ticked in the grid, its check box still being edited.
+                    var grid = Find<DataGridView>(page);
+                    grid.CurrentCell = grid.Rows[0].Cells["ColumnProcessByDistributor"];
+                    grid.BeginEdit(false);
+                    ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = true;
+                    grid.NotifyCurrentCellDirty(true);
                 }, Next),
                 "PageReportResult", Next,
                 "PageMain", Exit);
@@ -567,6 +597,14 @@ namespace Elm.Tests
                 "PageSettingsPersonalisation", Back,
                 "PageSettingsChooser", Back,
                 "PageMain", Exit);
+
+            // Leaving on the question keeps the endpoint as it was.
+            Run(new string[0],
+                "PageMain", Choose("lvwiSettings"),
+                "PageSettingsChooser", Choose("lvwiEndpoint"),
+                "PageSettingsEndpoint", Do(page => Find<ComboBox>(page).SelectedItem = "Showcase", Next),
+                "PageMessageBoxQuestion", Do(page => window.Close()));
+            Assert.Equal("Test", Settings.Default.EndpointType);
         }
 
         [Fact]

@@ -100,9 +100,8 @@ namespace Syvevia.Elm.BusinessLogic
             }
 
             // The file name is the report name, a space and a local timestamp, e.g. "{name}
-            // yyyyMMdd hhmmss-ff.pdf". hh is a 12-hour hour with no AM/PM marker, and ff adds
-            // hundredths of a second.
-            ri.OutputFilename = System.IO.Path.Combine(Settings.Default.ReportFolder, string.Format(CultureInfo.InvariantCulture, "{0} {1:yyyyMMdd hhmmss-ff}.pdf", _name, DateTime.Now));
+            // yyyyMMdd HHmmss-ff.pdf". HH is the 24-hour hour, and ff adds hundredths of a second.
+            ri.OutputFilename = System.IO.Path.Combine(Settings.Default.ReportFolder, string.Format(CultureInfo.InvariantCulture, "{0} {1:yyyyMMdd HHmmss-ff}.pdf", _name, DateTime.Now));
             ri.TempDirectory = System.IO.Path.GetTempPath();
             return ri;
         }

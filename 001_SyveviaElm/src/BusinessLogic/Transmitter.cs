@@ -1898,9 +1898,9 @@ namespace Syvevia.Elm.BusinessLogic
                 if (!string.IsNullOrEmpty(currentResultFile))
                 {
                     resultFile = currentResultFile.Replace("Current", string.Empty);
-                    // File.Move does not overwrite on .NET Framework. If a file with the target
-                    // name already exists, an IOException is thrown and surfaces as an
-                    // ElmException without a Fault.
+                    // File.Move does not overwrite on .NET Framework, so a result file of an
+                    // earlier query under the target name is deleted first.
+                    File.Delete(resultFile);
                     File.Move(currentResultFile, resultFile);
                 }
 
@@ -1953,6 +1953,7 @@ namespace Syvevia.Elm.BusinessLogic
                 if (!string.IsNullOrEmpty(currentResultFile))
                 {
                     resultFile = currentResultFile.Replace("Current", string.Empty);
+                    File.Delete(resultFile);
                     File.Move(currentResultFile, resultFile);
                 }
 

@@ -29,7 +29,8 @@ namespace Syvevia.Elm.Entities
         }
 
         /// <summary>
-        /// Gets or sets where the fault lies, e.g. in the request or at the service.
+        /// Gets or sets the text of the fault's code: the SOAP fault code (request or service) or,
+        /// for an error response, the node that sent it.
         /// </summary>
         public string CodeDescription { get; set; }
 

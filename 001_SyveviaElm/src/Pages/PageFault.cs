@@ -95,12 +95,15 @@ namespace Syvevia.Elm.Pages
                 this.levelInfoPanel.QualityLevel1State = DisplayState.None;
                 this.levelInfoPanel.QualityLevel2State = DisplayState.None;
                 this.levelInfoPanel.QualityLevel3State = DisplayState.None;
+                this.levelInfoPanel.Node1State = DisplayState.None;
+                this.levelInfoPanel.Node2State = DisplayState.None;
+                this.levelInfoPanel.Node3State = DisplayState.None;
                 // A null value throws here, after the list has already been cleared.
-                this.lblLocation.Text = faultInformation.CodeDescription;
-                this.lblCode.Text = faultInformation.QualityLevelDescription;
+                this.lblCode.Text = faultInformation.CodeDescription;
+                this.lblLocation.Text = faultInformation.QualityLevelDescription;
                 // Checks pass in order, so every node before the failing level shows Success and
-                // the failing one shows Error. A level outside these three cases leaves the node
-                // states as they were, because only the quality states are reset above.
+                // the failing one shows Error. A level outside these three cases leaves all nodes
+                // at None from the reset above.
                 switch (faultInformation.Level)
                 {
                     case Level.Transmission:
@@ -176,6 +179,14 @@ namespace Syvevia.Elm.Pages
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                // The state images are loaded by this page and held by no one else.
+                foreach (Image image in this.dictStateImages.Values)
+                {
+                    image.Dispose();
+                }
+            }
         }
         #endregion
 

@@ -172,6 +172,14 @@ namespace Syvevia.Elm.Pages
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                // The state images are loaded by this page and held by no one else.
+                foreach (Image image in this.dictStateImages.Values)
+                {
+                    image.Dispose();
+                }
+            }
         }
         #endregion
 

@@ -276,17 +276,17 @@ namespace Syvevia.Elm.Pages
                         this.lblExtendedInfo.Visible = true;
                         this.lblExtendedInfo.Text = institutionState.Fault.ErrorDetailInformation;
                     }
-                    if ( !String.IsNullOrEmpty(institutionState.Fault.QualityLevelDescription))
+                    if ( !String.IsNullOrEmpty(institutionState.Fault.CodeDescription))
                     {
                         this.lblCodeDescription.Visible = true;
                         this.lblCode.Visible = true;
-                        this.lblCode.Text = institutionState.Fault.QualityLevelDescription ;
+                        this.lblCode.Text = institutionState.Fault.CodeDescription ;
                     }
-                    if ( !String.IsNullOrEmpty(institutionState.Fault.CodeDescription))
+                    if ( !String.IsNullOrEmpty(institutionState.Fault.QualityLevelDescription))
                     {
                         this.lblLocationDescription.Visible = true;
                         this.lblLocation.Visible = true;
-                        this.lblLocation.Text = institutionState.Fault.CodeDescription ;
+                        this.lblLocation.Text = institutionState.Fault.QualityLevelDescription ;
                     }
 
                     // With Dock.Top, the control at the front of the z-order is docked last and
@@ -319,6 +319,7 @@ namespace Syvevia.Elm.Pages
                         case QualityLevelType.Level_1:
                             levelInfoPanel.QualityLevel1State = DisplayState.Error;
                             levelInfoPanel.QualityLevel2State = DisplayState.None;
+                            levelInfoPanel.QualityLevel3State = DisplayState.None;
                             break;
                         case QualityLevelType.Level_2:
                             levelInfoPanel.QualityLevel1State = DisplayState.Success;
@@ -430,6 +431,14 @@ namespace Syvevia.Elm.Pages
                 components.Dispose();
             }
             base.Dispose( disposing );
+            if ( disposing )
+            {
+                // The state images are loaded by this page and held by no one else.
+                foreach ( Image image in this.dictStateImages.Values )
+                {
+                    image.Dispose();
+                }
+            }
         }
         #endregion Dispose
 

@@ -305,6 +305,7 @@ namespace Syvevia.Elm.Pages
       this.ColumnTest.Name = "ColumnTest";
       this.ColumnTest.ReadOnly = true;
       this.ColumnTest.Resizable = DataGridViewTriState.True;
+      this.ColumnTest.SortMode = DataGridViewColumnSortMode.Automatic;
       this.ColumnTest.Width = 45;
       // 
       // ColumnSubstitution

@@ -160,8 +160,9 @@ namespace Syvevia.Elm.Pages
         {
             // Mindestens einer mitarbeiter muss markiert sein
             int count = 0;
-            // Reads the flags from the bound list, so checkbox changes not yet committed in the
-            // grid are not counted.
+            // Marks sicher schreiben: a checkbox still being edited is committed to its person
+            // before the flags are read from the bound list.
+            this.dataGridViewStaff.EndEdit();
             foreach(Person p in this.transmissionHandler.Staff)
             {
                 if (p.ProcessByDistributor)

@@ -87,6 +87,7 @@ namespace Syvevia.Elm.Pages
                 return;
             }
             button1.Enabled = enabled;
+            button1.Visible = enabled;
         }
 
         private void button1_Click(object sender, EventArgs e)

@@ -55,6 +55,7 @@ namespace Syvevia.Elm.Processes
                                         {
                                             // EndpointType is read from the settings the endpoint
                                             // page has just changed, but not yet saved.
+                                            messageBoxQuestion.Title = "Endpunkt ändern";
                                             messageBoxQuestion.Message = string.Format(CultureInfo.CurrentCulture,
                                                                                        "Möchten Sie den Endpunkt wirklich auf {0} ändern?",
                                                                                        Settings.Default.EndpointType);
@@ -63,6 +64,12 @@ namespace Syvevia.Elm.Processes
                                             {
                                                 Settings.Default.Save();
                                                 break;
+                                            }
+                                            else if (action is ExitAction)
+                                            {
+                                                // Leaving on the question drops the unconfirmed
+                                                // endpoint change as well.
+                                                Settings.Default.Reload();
                                             }
                                         }
                                         else
@@ -97,6 +104,7 @@ namespace Syvevia.Elm.Processes
                                     Settings.Default.Save();
                                     Process.Start(System.Reflection.Assembly.GetEntryAssembly().Location);
                                     System.Windows.Forms.Application.Exit();
+                                    return new ExitAction();
                                 }
                             }
                             else if (action is NextAction)

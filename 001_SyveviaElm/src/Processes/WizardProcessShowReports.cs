@@ -20,7 +20,9 @@ namespace Syvevia.Elm.Processes
         public static void DoProcess()
         {
             logger.Debug("Open Report Folder");
-            Process.Start("explorer.exe", Settings.Default.ReportFolder);
+            using (Process.Start("explorer.exe", Settings.Default.ReportFolder))
+            {
+            }
         }
     }
 }

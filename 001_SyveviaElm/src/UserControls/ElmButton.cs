@@ -30,9 +30,12 @@ public class ElmButton : Button
       // it.
       if (!string.IsNullOrWhiteSpace(BitmapFile))
       {
+         // The icon loaded before is this button's own copy, so it is released once replaced.
+         var previous = Image;
          Image =
             BitmapUtilities.LoadBitmap(BitmapFile,
                                        (int)(Height*0.70));
+         previous?.Dispose();
       }
    }
 
