@@ -42,5 +42,19 @@ namespace Elm.Tests
                 "ZIP-CANTON | Beispiel, Beat | Particulars/Address/ZIP-Code | 8004 | Die Postleitzahl gehört zu einem anderen Kanton"
             }, findings);
         }
+
+        [Fact]
+        public void Sd20200220DeclarationsAreBlocked()
+        {
+            Directory.CreateDirectory(dir);
+            string input = Path.Combine(dir, "sd20200220.xml");
+            File.WriteAllText(input, File.ReadAllText(Sample).Replace("/20130514/", "/20200220/"));
+            var plugin = (AbstractPlugin)typeof(IPlugin).Assembly.CreateInstance(
+                "Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20200220.PlausibilityReportFacade");
+
+            var blocked = Assert.ThrowsAny<Exception>(() => plugin.Invoke(new ViewgenDocument(input), new[] { "-o", dir, "-t", Path.Combine(dir, "temp") }, new StringWriter(), ImageFormat.Jpeg));
+
+            Assert.Equal("Generation is blocked for ELM v5.0!", blocked.Message);
+        }
     }
 }

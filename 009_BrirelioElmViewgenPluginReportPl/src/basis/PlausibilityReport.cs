@@ -58,10 +58,15 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.basis
 			trans.Load(new XmlTextReader(resolver.GetManifestResourceStream(GetStylesheet())), XsltSettings.TrustedXslt, resolver);
 			XmlOutput output = new XmlOutput(myStream);
 
-			trans.Transform(new XmlInput(vd.GetXmlReader()), argumentList, output);
-			// Deletion runs only after the transform has read the lookup files; if the transform
-			// throws, this line is skipped and the files stay behind.
-			Utils.TryToDeleteTempFiles(tempFiles);
+			try
+			{
+				trans.Transform(new XmlInput(vd.GetXmlReader()), argumentList, output);
+			}
+			finally
+			{
+				// Deletion runs after the transform has read the lookup files, also when it throws.
+				Utils.TryToDeleteTempFiles(tempFiles);
+			}
 
 			Byte[] buffer = Utils.ReadToEnd(myStream);
 			// Reset discards anything already written, so the stream holds only this result before

@@ -10,10 +10,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.sd20200220
 		}
 
 		/// <summary>
-		/// Overriding the PDF step makes every generation for this version throw, so the base
-		/// conversion never runs.
+		/// The base writes its result in GenerateAsPdf itself, so overriding that step makes every
+		/// generation for this version throw before the stylesheet runs.
 		/// </summary>
-		override protected void XmlDocumentToPDF(Brirelio.Elm.Viewgen.Shared.ViewgenDocument vd, System.Collections.SortedList argumentList, java.io.ByteArrayOutputStream outputStream)
+		public override void GenerateAsPdf(Brirelio.Elm.Viewgen.Shared.ViewgenDocument vd, Brirelio.Elm.Viewgen.Shared.ReportInfo reportInfo, java.io.ByteArrayOutputStream outputStream)
 		{
 			throw new ikvm.@internal.NotYetImplementedError("Generation is blocked for ELM v5.0!");
 		}
