@@ -260,9 +260,14 @@ namespace Brirelio.Elm.Viewgen.Shared
                 // rendering never leaves a partial file.
                 java.io.FileOutputStream fileOut = new java.io.FileOutputStream(reportInfo.OutputFilename);
 
-
-                fileOut.write(pdf);
-                fileOut.close();
+                try
+                {
+                    fileOut.write(pdf);
+                }
+                finally
+                {
+                    fileOut.close();
+                }
 
                 var directoryName = Path.GetDirectoryName(reportInfo.OutputFilename);
                 // Drops a leading "./" only when the file sits in the current folder, e.g.
@@ -295,7 +300,7 @@ namespace Brirelio.Elm.Viewgen.Shared
                             if (reportInfo.OutputFilename.StartsWith("./"))
                             {
                                 Process.Start(Path.GetDirectoryName(
-                                                  Assembly.GetExecutingAssembly().GetName().CodeBase) + "/" +
+                                                  Assembly.GetExecutingAssembly().Location) + "/" +
                                               reportInfo.OutputFilename.Substring(2));
                             }
                             else
@@ -306,15 +311,15 @@ namespace Brirelio.Elm.Viewgen.Shared
                     }
                 }
 
-                // Skipped if writing or opening the viewer throws; the catch below only logs the
-                // error.
+                // Skipped if writing or opening the viewer throws; the catch below logs the error
+                // and hands it on.
                 Utils.TryToDeleteTempFiles(tempFiles);
             }
             catch (Exception e)
             {
-                // Errors are logged and never rethrown, so callers cannot tell from this method
-                // whether the PDF was written.
+                // Errors are logged and rethrown, so callers learn that the PDF was not written.
                 this.PrintException(e);
+                throw;
             }
         }
 

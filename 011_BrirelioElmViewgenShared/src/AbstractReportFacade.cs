@@ -76,8 +76,12 @@ namespace Brirelio.Elm.Viewgen.Shared
             }
             catch (IOException)
             {
-                // Only IOException is caught; XPath errors from an invalid pattern still propagate
-                // to the caller.
+                return true;
+            }
+            catch (XPathException)
+            {
+                // The placeholder pattern is no valid XPath, so a plugin without its own pattern
+                // is skipped.
                 return true;
             }
         }

@@ -6,14 +6,16 @@ using System.Xml.Schema;
 
 namespace Brirelio.Elm.Viewgen.Shared {
     /// <summary>
-    /// Schemas, the error flag and the log are all static, so every caller shares one set and
-    /// concurrent validations share one log.
+    /// The schemas are static, so every caller shares one set; the error flag and the log are kept
+    /// per thread, so concurrent validations keep their own results.
     /// </summary>
     public class XmlValidator {
 
         static readonly XmlSchemaSet xmlSchemaSet;
 
+        [ThreadStatic]
         private static bool hasValidationError;
+        [ThreadStatic]
         private static string validationLog;
 
         /// <summary>

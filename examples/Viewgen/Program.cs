@@ -31,7 +31,17 @@ namespace Viewgen
             }
 
             var vd = new ViewgenDocument(arguments.MainArgs[1]);
-            plugin.Invoke(vd, arguments.PluginArgs, Console.Out, ImageFormat.Jpeg);
+            try
+            {
+                plugin.Invoke(vd, arguments.PluginArgs, Console.Out, ImageFormat.Jpeg);
+            }
+            catch (Exception ex)
+            {
+                // A report the plug-in could not write: it has logged why, the host fails.
+                Console.Error.WriteLine(ex.Message);
+                return 1;
+            }
+
             return 0;
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Syvevia.Elm.BusinessLogic;
 using Syvevia.Elm.Entities;
@@ -69,6 +70,16 @@ namespace Elm.Tests
             Assert.Contains("Lastname", document.ErrorDescription);
             Assert.False(new TransmissionDocument().LoadXmlFile(null));
             Assert.False(Load(Copy(x => x.Replace("sd/20130514", "sd/19990101"))).IsValid);
+
+            // Loaded at the same time (the feedback check in the background and the user), each
+            // declaration keeps its own result.
+            var broken = Copy(x => x.Replace("<Lastname>Rossi</Lastname>", ""));
+            for (int i = 0; i < 10; i++)
+            {
+                var loads = new[] { Task.Run(() => Load(broken)), Task.Run(() => Load(Sample)) };
+                Assert.False(loads[0].Result.IsValid);
+                Assert.True(loads[1].Result.IsValid, loads[1].Result.ErrorDescription);
+            }
         }
 
         [Fact]

@@ -138,6 +138,10 @@ namespace Elm.Tests
             }
 
             Assert.Empty(Directory.GetFiles(dir, "*.pdf"));
+
+            // A PDF that cannot be written (a folder holds its name) fails the run.
+            Directory.CreateDirectory(Path.Combine(dir, "busy.pdf"));
+            Assert.ThrowsAny<Exception>(() => Run("StatisticReport.sd20130514.StatisticReportFacade", new ViewgenDocument(Sample), "-f", "busy.pdf"));
         }
 
         [Fact]
