@@ -138,6 +138,20 @@ namespace Elm.Tests
                 Assert.Equal("CHE-109.322.551", payload.Element(txab + "Employer").Element(txab + "Uid").Value);
                 Assert.Equal("Petra Lohn", payload.Descendants(txab + "Person").Single().Value);
             }
+
+            // An empty output folder is the current folder.
+            string current = Directory.CreateDirectory(Path.Combine(dir, "current")).FullName;
+            string was = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = current;
+            try
+            {
+                plugin.Invoke(new ViewgenDocument(input), new[] { "-o", "", "-s", "2", "-e", "2" }, new StringWriter(), ImageFormat.Jpeg);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = was;
+            }
+            Assert.Equal(files.Take(2).Concat(new[] { "BarcodeImageInfos.xml" }).OrderBy(x => x), Directory.GetFiles(current).Select(Path.GetFileName).OrderBy(x => x));
         }
     }
 }

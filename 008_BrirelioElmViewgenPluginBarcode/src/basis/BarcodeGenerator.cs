@@ -256,22 +256,26 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
         {
             BarcodeImages images = GenerateBarcodeImages(vd, personIndex, verbose);
             if (images == null) return;
-            // An empty directory yields paths beginning with "/", which resolve to the root
-            // folder.
+            // An empty directory means the current folder: Path.Combine leaves such a name
+            // relative. Each image is released once saved.
             if (!string.IsNullOrEmpty(outputDirectory))
                 Directory.CreateDirectory(outputDirectory);
             for (int i = 0; i < images.TaxSalaryImages.Count; i++)
             {
                 string name = filePrefix + "_" + personIndex + "_" + 0 + "_" + (i + 1);
-                images.TaxSalaryImages[i].bildSeite1.Save(outputDirectory + "/" + name + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
-                images.TaxSalaryImages[i].bildSeite2.Save(outputDirectory + "/" + name + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                images.TaxSalaryImages[i].bildSeite1.Save(Path.Combine(outputDirectory, name + "_p1." + imageFormat.ToString().ToLower()), imageFormat);
+                images.TaxSalaryImages[i].bildSeite2.Save(Path.Combine(outputDirectory, name + "_p2." + imageFormat.ToString().ToLower()), imageFormat);
+                images.TaxSalaryImages[i].bildSeite1.Dispose();
+                images.TaxSalaryImages[i].bildSeite2.Dispose();
                 imageInfos += ImageInfo(name, imageFormat);
              }
             for (int i = 0; i < images.TaxAnnuityImages.Count; i++)
             {
                 string name = filePrefix + "_" + personIndex + "_" + (i + 1) + "_" + 0;
-                images.TaxAnnuityImages[i].bildSeite1.Save(outputDirectory + "/" + name + "_p1." + imageFormat.ToString().ToLower(), imageFormat);
-                images.TaxAnnuityImages[i].bildSeite2.Save(outputDirectory + "/" + name + "_p2." + imageFormat.ToString().ToLower(), imageFormat);
+                images.TaxAnnuityImages[i].bildSeite1.Save(Path.Combine(outputDirectory, name + "_p1." + imageFormat.ToString().ToLower()), imageFormat);
+                images.TaxAnnuityImages[i].bildSeite2.Save(Path.Combine(outputDirectory, name + "_p2." + imageFormat.ToString().ToLower()), imageFormat);
+                images.TaxAnnuityImages[i].bildSeite1.Dispose();
+                images.TaxAnnuityImages[i].bildSeite2.Dispose();
                 imageInfos += ImageInfo(name, imageFormat);
             }
         }
@@ -320,6 +324,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                 image.Save(buffer, imageFormat);
                 buffer.WriteTo(zip);
             }
+            // Each image is written once, so it is released here.
+            image.Dispose();
             zip.CloseEntry();
         }
 
@@ -336,7 +342,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             }
             if (!string.IsNullOrEmpty(outputDirectory))
                 Directory.CreateDirectory(outputDirectory);
-            File.WriteAllText(outputDirectory + "/BarcodeImageInfos.xml", "<BarcodeImageInfos>" + imageInfos + "</BarcodeImageInfos>");
+            File.WriteAllText(Path.Combine(outputDirectory, "BarcodeImageInfos.xml"), "<BarcodeImageInfos>" + imageInfos + "</BarcodeImageInfos>");
         }
 
         public void GenerateBarcodeFiles(ViewgenDocument vd, string outputDirectory,string filePrefix, ImageFormat imageFormat, bool verbose)
@@ -368,8 +374,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             var temp = CreateDrawingImage(pdf417, System.Drawing.Color.Black, System.Drawing.Color.White);
             if (temp.Height > BARCODE_MAX_HEIGHT)
             {
-
-                return ScaleImage(temp, BARCODE_MAX_HEIGHT, temp.Width);
+                using (temp)
+                {
+                    return ScaleImage(temp, BARCODE_MAX_HEIGHT, temp.Width);
+                }
             }
             else
             {
@@ -448,7 +456,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             var rect = new Rectangle(0, 0, width, height);
             graphics.DrawImage(original, rect);
             graphics.Dispose();
-            return CopyToBpp(newBp, 1);
+            using (newBp)
+            {
+                return CopyToBpp(newBp, 1);
+            }
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Security;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Xsl;
@@ -35,8 +36,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
         public override void GenerateBarcodeFiles(ViewgenDocument vd, int personIndexStart, int personIndexEnd, string outputDirectory, string filePrefix,
             ImageFormat imageFormat, bool verbose)
         {
-            // The index is built by string concatenation, so values placed in attributes or text
-            // (person data, file names) are not escaped.
+            // The index is built by string concatenation; values placed in attributes or text
+            // (person data, file names) are escaped where they are added.
             barcodeImageInfos = "<BarcodeImageInfos>";
             for (int i = personIndexStart; i <= personIndexEnd; i++)
             {
@@ -45,7 +46,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
             barcodeImageInfos += "</BarcodeImageInfos>";
             // Written once after all persons, so an exception escaping the loop leaves no index
             // file at all.
-            File.WriteAllText(outputDirectory + "/BarcodeImageInfos.xml", barcodeImageInfos);
+            File.WriteAllText(Path.Combine(outputDirectory, "BarcodeImageInfos.xml"), barcodeImageInfos);
         }
 
         public override void GenerateBarcodeFiles(ViewgenDocument vd,
@@ -55,8 +56,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                                          ImageFormat imageFormat,  
                                          bool verbose)
         {
-            // An empty directory means the current working directory; the file paths are still
-            // built with a leading separator.
+            // An empty directory means the current working directory; the file paths are built
+            // with Path.Combine, which leaves such a name relative.
             if (!String.IsNullOrEmpty(outputDirectory))
             {
                 Directory.CreateDirectory(outputDirectory);
@@ -112,7 +113,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                 // Counter advances even when a node is skipped after an exception, so file names
                 // and index entries keep their original 1-based position.
                 int taxIndex = taxNodeCounter + 1;
-                barcodeImageInfos += "<BarcodeImageInfo name=\"" + personBase + style + taxIndex.ToString() + "\">";
+                barcodeImageInfos += "<BarcodeImageInfo name=\"" + SecurityElement.Escape(personBase + style + taxIndex.ToString()) + "\">";
                 string fileName;
                 // The prefix is used as given, while the person part is made file-name safe; the
                 // index name attribute keeps the raw person part.
@@ -135,8 +136,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                     }
                     if (compressedData == null || compressedData.Length == 0)
                     {
-                        // This continue skips the counter increment and the closing tag below,
-                        // leaving an open BarcodeImageInfo element in the index.
+                        // This continue skips the lines after the try, so the entry is closed and
+                        // the counter advanced here.
+                        taxNodeCounter++;
+                        barcodeImageInfos += "</BarcodeImageInfo>";
                         continue;
                     }
 
@@ -149,15 +152,19 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                         // A payload that fits one symbol still yields two images; the second
                         // carries no data and is numbered 2 of 2.
                         fileName = filebase + "_b01." + imageFormat.ToString();
-                        CreateBarcodeImage(compressedData, 1, 1, barcodeID)
-                            .Save(outputDir + Path.DirectorySeparatorChar + fileName);
+                        using (var image = CreateBarcodeImage(compressedData, 1, 1, barcodeID))
+                        {
+                            image.Save(Path.Combine(outputDir, fileName));
+                        }
                         barcodeImageInfos += "<Anzahl>1</Anzahl>";
                         barcodeImageInfos += "<BarcodeID>" + barcodeID.ToString() + "</BarcodeID>";
-                        barcodeImageInfos += "<BarcodeFileNames><Filename id=\"1\">" + fileName + "</Filename>";
+                        barcodeImageInfos += "<BarcodeFileNames><Filename id=\"1\">" + SecurityElement.Escape(fileName) + "</Filename>";
                         fileName = filebase + "_b02." + imageFormat.ToString();
-                        CreateBarcodeImage(new byte[0], 2, 2, barcodeID)
-                            .Save(outputDir + Path.DirectorySeparatorChar + fileName);
-                        barcodeImageInfos += "<Filename id=\"2\">" + fileName + "</Filename></BarcodeFileNames>";
+                        using (var image = CreateBarcodeImage(new byte[0], 2, 2, barcodeID))
+                        {
+                            image.Save(Path.Combine(outputDir, fileName));
+                        }
+                        barcodeImageInfos += "<Filename id=\"2\">" + SecurityElement.Escape(fileName) + "</Filename></BarcodeFileNames>";
                     }
                     else
                     {
@@ -182,10 +189,12 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                             {
                                 fileName = filebase + "_b" + z.ToString() + "." + imageFormat.ToString();
                             }
-                            CreateBarcodeImage(compressedSplitData, z, splitCompressedData.Count, barcodeID)
-                                .Save(outputDir + Path.DirectorySeparatorChar + fileName);
+                            using (var image = CreateBarcodeImage(compressedSplitData, z, splitCompressedData.Count, barcodeID))
+                            {
+                                image.Save(Path.Combine(outputDir, fileName));
+                            }
 
-                            barcodeImageInfos += "<Filename id=\"" + z.ToString() + "\">" + fileName + "</Filename>";
+                            barcodeImageInfos += "<Filename id=\"" + z.ToString() + "\">" + SecurityElement.Escape(fileName) + "</Filename>";
                             z++;
                         }
                         barcodeImageInfos += "</BarcodeFileNames>";
@@ -193,8 +202,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
 
 
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    // The node is skipped, and the host's console hears why.
+                    Console.Error.WriteLine("No barcode for " + personBase + style + taxIndex.ToString() + ": " + e.Message);
                 }
                 taxNodeCounter++;
                 barcodeImageInfos += "</BarcodeImageInfo>";
@@ -398,7 +409,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
             // returned as drawn.
             if (bitmap.Height > 170)
             {
-                return ScaleImage(bitmap, 170, bitmap.Width);
+                using (bitmap)
+                {
+                    return ScaleImage(bitmap, 170, bitmap.Width);
+                }
             }
             else
                 return bitmap;
