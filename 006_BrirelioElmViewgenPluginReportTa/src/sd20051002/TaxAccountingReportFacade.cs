@@ -253,8 +253,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
                     if (nextIdx == -1)
                         return true;
 
-                    hasCantonTag = xml.Substring(nextIdx - RESIDENCE_CANTON.Length - 5, RESIDENCE_CANTON.Length + 5).Contains(RESIDENCE_CANTON);
-                    hasResidenceCantonTag = xml.Substring(nextIdx+2, RESIDENCE_CANTON.Length + 10).Contains(RESIDENCE_CANTON);
+                    // Near the start or the end of the text the windows are cut to what is there.
+                    var before = Math.Max(0, nextIdx - RESIDENCE_CANTON.Length - 5);
+                    hasCantonTag = xml.Substring(before, nextIdx - before).Contains(RESIDENCE_CANTON);
+                    hasResidenceCantonTag = xml.Substring(nextIdx + 2, Math.Min(RESIDENCE_CANTON.Length + 10, xml.Length - nextIdx - 2)).Contains(RESIDENCE_CANTON);
 
                     if (!hasResidenceCantonTag || !hasCantonTag)
                         nextIdx += 5;

@@ -48,6 +48,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 				base.GenerateAsPdf(vgdoc, reportInfo, outputStream);
 			} catch (System.Configuration.ConfigurationException e) {
 				PrintException(e);
+				throw;
 			}
 		}
 		
@@ -265,6 +266,9 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 						if (b == 62) {	//check if tag is completed
 							incompleteTag = true;
 						}
+					} else if (b > 0) {
+						// Text content between '>' and the next '<' is kept as it is.
+						memStream.WriteByte(Convert.ToByte(b));
 					}
 					i++;
 				} catch (Exception ex) {

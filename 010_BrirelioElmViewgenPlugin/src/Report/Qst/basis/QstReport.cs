@@ -32,7 +32,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
 
         /// <summary>
         /// Filters the document down to one institution and canton, then renders it into
-        /// outputStream. A configuration failure is only printed, which leaves the stream empty.
+        /// outputStream. A configuration failure is printed and handed on to the caller.
         /// </summary>
         public void GenerateAsPdf(ViewgenDocument vd, ReportInfo reportInfo, java.io.ByteArrayOutputStream outputStream, KantonFilterInfo kantonFilterInfo)
         {
@@ -54,6 +54,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
             catch (System.Configuration.ConfigurationException ex)
             {
                 PrintException(ex);
+                throw;
             }
         }
 
