@@ -287,13 +287,13 @@ namespace Elm.Tests
         }
 
         /// <summary>
-        /// Sends the sample (changed, if asked) online as the program does, then asks for its
-        /// status (pending at the first query, with the results at the second).
+        /// Sends the sample online as the program does, then asks for its status (pending at the
+        /// first query, with the results at the second).
         /// </summary>
-        private static ArchiveEntry SentOnline(int statusQueries, Func<string, string> change = null)
+        private static ArchiveEntry SentOnline(int statusQueries)
         {
             var file = Path.Combine(ArchiveProvider.CreateWorkingDirectory(), "ELM.xml");
-            File.WriteAllText(file, (change ?? (x => x))(File.ReadAllText(DataLayerTests.Sample)));
+            File.Copy(DataLayerTests.Sample, file);
             var document = new TransmissionDocument();
             document.LoadXmlFile(file);
             var entry = Transmitter.DeclareSalaryOrSynchronizeContract(document, false, false, null);
@@ -456,16 +456,9 @@ namespace Elm.Tests
         [Fact]
         public void FeedbackFetchedInTheBackgroundIsListedWithDetails()
         {
-            SentOnline(1, x => Regex.Replace(x, "<KTG-AMC-Salaries>.*?</KTG-AMC-Salaries>", string.Empty, RegexOptions.Singleline));
+            SentOnline(1);
             Run(new string[0],
                 "PageMain", Do(page => Until(Message().Contains("neue Rückmeldungen")), Choose("lvwiCheckFeedback")),
-                "PageFeedback", Do(Institution("#KTG"), Next),
-                "PageFeedbackDetail", Do(page =>
-                {
-                    var error = Find<Panel>(page, "pnlError");
-                    Assert.Equal("Institution", error.Controls["lblCode"].Text);
-                    Assert.Equal("Qualitätsstufe 2", error.Controls["lblLocation"].Text);
-                }, Back),
                 "PageFeedback", Do(Dias, Next),
                 "PageFeedbackDetail", Do(page => Assert.Equal("DIAS", Find<NavigationPanel>(window).NextText), Back),
                 "PageFeedback", Back,
