@@ -35,7 +35,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20090803
             string path = Utils.WriteStreamToTemporaryFile(resolver.GetManifestResourceStream(BasePath() + ".images.bfslogo.gif"), tmpDir);
             xsltArgumentList.Add("logo-image", path);
             // Keyed on the virtual GetSupportedVersion, so a subclass that overrides it gets its
-            // own ELM-Version value here, e.g. ELM40 passes "4.0". Any other version adds no
+            // own ELM-Version value here, e.g. the sd20130514 report passes "4.0". Any other version adds no
             // parameter.
             switch (GetSupportedVersion())
             {

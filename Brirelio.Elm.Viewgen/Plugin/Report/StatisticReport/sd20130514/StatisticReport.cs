@@ -21,7 +21,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.StatisticReport.sd20130514
             return Brirelio.Elm.Viewgen.Shared.Version.NS20130514;
         }
         /// <summary>
-        /// Must return the newer report, otherwise the base facade would create the ELM20 report.
+        /// Must return the newer report, otherwise the base facade would create the sd20090803 report.
         /// </summary>
         protected override Brirelio.Elm.Viewgen.Shared.AbstractReport GetReport()
         {
