@@ -62,7 +62,7 @@ namespace Syvevia.Elm.Pages
       // This must run after InitializeComponent, because the button does not exist before then. It
       // replaces the image that InitializeComponent loads from the resources; 32 px matches the
       // tool strip's ImageScalingSize.
-      this.tcmdShow.Image = (Image) BitmapUtilities.LoadBitmap ("browseFolder.ico", 32);
+      this.tcmdShow.Image = BitmapUtilities.LoadBitmap ("browseFolder.ico", 32);
 			this.tcmdShow.Click += this.tcmdShow_Click;
 
 			// Each flag column shows one of these two images. False maps to imageEmpty, so every

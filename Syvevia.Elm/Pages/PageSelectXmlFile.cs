@@ -44,7 +44,7 @@ namespace Syvevia.Elm.Pages
             transmissionHandler = new TransmissionDocument();
 
             // This replaces the image set in InitializeComponent, so it must run after that call.
-            this.tcmdBrowse.Image = (System.Drawing.Image)BitmapUtilities.LoadBitmap("browseFolder.ico", 32);
+            this.tcmdBrowse.Image = BitmapUtilities.LoadBitmap("browseFolder.ico", 32);
             this.tcmdBrowse.Click += new System.EventHandler(this.tcmdBrowse_Click);
 
             navigationList.OnItemDoubleClicked += navigationList_OnItemDoubleClicked;
@@ -59,13 +59,13 @@ namespace Syvevia.Elm.Pages
             this.reportItem = new Syvevia.Framework.NavigationList.NavigationListItem();
             this.reportItem.Name = PageSelectXmlFile.ReportListItemKey;
             this.reportItem.Values = new string[] { "Bericht erstellen" };
-            this.reportItem.Image = (System.Drawing.Image)BitmapUtilities.LoadBitmap("report.ico", this.navigationList.ImageSize);
+            this.reportItem.Image = BitmapUtilities.LoadBitmap("report.ico", this.navigationList.ImageSize);
 
             // Process XML
             this.xmlProcessItem = new Syvevia.Framework.NavigationList.NavigationListItem();
             this.xmlProcessItem.Name = PageSelectXmlFile.XmlListItemKey;
             this.xmlProcessItem.Values = new string[] { "Übermittlung starten" };
-            this.xmlProcessItem.Image = (System.Drawing.Image)BitmapUtilities.LoadBitmap("xml.ico", this.navigationList.ImageSize);
+            this.xmlProcessItem.Image = BitmapUtilities.LoadBitmap("xml.ico", this.navigationList.ImageSize);
             // When this entry is shown, it is the preselected choice.
             this.xmlProcessItem.Selected = true;
 
@@ -75,7 +75,7 @@ namespace Syvevia.Elm.Pages
             // to XmlPrettierAction.
             this.diasItem.Name = PageSelectXmlFile.XmlPrettierListItemKey;
             this.diasItem.Values = new string[] { "In DIAS Verarbeiten" };
-            this.diasItem.Image = (System.Drawing.Image)BitmapUtilities.LoadBitmap("Dias.ico", this.navigationList.ImageSize);
+            this.diasItem.Image = BitmapUtilities.LoadBitmap("Dias.ico", this.navigationList.ImageSize);
         }
 
 

@@ -54,8 +54,8 @@ namespace Syvevia.Elm.Pages
 			// Overrides the designer's false. The checkbox images are sized from CheckboxSize,
 			// which InitializeComponent sets to 32, so these lines must run after it.
 			this.navigationList.ShowCheckboxes = true;
-			this.navigationList.ImageCheckboxChecked = (Image) BitmapUtilities.LoadBitmap ("checkbox_checked.ico", this.navigationList.CheckboxSize);
-			this.navigationList.ImageCheckboxUnchecked = (Image) BitmapUtilities.LoadBitmap ("checkbox_unchecked.ico", this.navigationList.CheckboxSize);
+			this.navigationList.ImageCheckboxChecked = BitmapUtilities.LoadBitmap ("checkbox_checked.ico", this.navigationList.CheckboxSize);
+			this.navigationList.ImageCheckboxUnchecked = BitmapUtilities.LoadBitmap ("checkbox_unchecked.ico", this.navigationList.CheckboxSize);
 
 			this.navigationList.ShowGroups = true;
 			
@@ -68,7 +68,7 @@ namespace Syvevia.Elm.Pages
 			var item1 = new NavigationListItem ();
 			item1.Name = "lvwiSendOnline";
 			item1.Values = new string[] { "Online senden (Standard)" };
-			item1.Image = (Image) BitmapUtilities.LoadBitmap ("send.ico", this.navigationList.ImageSize);
+			item1.Image = BitmapUtilities.LoadBitmap ("send.ico", this.navigationList.ImageSize);
 			// Online starts checked and offline unchecked, so the exclusive pair starts with
 			// exactly one item checked.
 			item1.Checked = true;
@@ -76,17 +76,17 @@ namespace Syvevia.Elm.Pages
 			var item2 = new NavigationListItem ();
 			item2.Name = "lvwiSendOffline";
 			item2.Values = new string[] { "Offline (Speichern)" };
-			item2.Image = (Image) BitmapUtilities.LoadBitmap ("save.ico", this.navigationList.ImageSize);
+			item2.Image = BitmapUtilities.LoadBitmap ("save.ico", this.navigationList.ImageSize);
 
 			var item3 = new NavigationListItem ();
 			item3.Name = "lvwiSendAsTest";
 			item3.Values = new string[] { "Als Test senden" };
-			item3.Image = (Image) BitmapUtilities.LoadBitmap ("test.ico", this.navigationList.ImageSize);
+			item3.Image = BitmapUtilities.LoadBitmap ("test.ico", this.navigationList.ImageSize);
 
 			var item4 = new NavigationListItem ();
 			item4.Name = "lvwiReplacementMessage";
 			item4.Values = new string[] { "Als Ersatzmeldung senden" };
-			item4.Image = (Image) BitmapUtilities.LoadBitmap ("replace.ico", this.navigationList.ImageSize);
+			item4.Image = BitmapUtilities.LoadBitmap ("replace.ico", this.navigationList.ImageSize);
 			
 			group1.AddItem (item1);
 			group1.AddItem (item2);
