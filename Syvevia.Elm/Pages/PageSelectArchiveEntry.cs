@@ -72,7 +72,7 @@ namespace Syvevia.Elm.Pages
 
       // A double-click anywhere on the grid acts like Next. Next still refuses when no row is
       // selected.
-      this.dataGridViewArchiveEntries.MouseDoubleClick += this.listView_MouseDoubleClick;
+      this.dataGridViewArchiveEntries.MouseDoubleClick += this.dataGridViewArchiveEntries_MouseDoubleClick;
       this.dataGridViewArchiveEntries.CellFormatting += DataGridViewArchiveEntries_CellFormatting;
 		}
 
@@ -101,7 +101,7 @@ namespace Syvevia.Elm.Pages
 
 		#region Events
 
-		private void listView_MouseDoubleClick (object sender, MouseEventArgs e)
+		private void dataGridViewArchiveEntries_MouseDoubleClick (object sender, MouseEventArgs e)
 		{
 			this.NextNavigationButtonPressed ();
 		}
