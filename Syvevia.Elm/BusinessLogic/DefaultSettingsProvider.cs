@@ -50,7 +50,7 @@ namespace Syvevia.Elm.BusinessLogic {
 			}
 		}
 
-		public static decimal BrirelioSecondOperator {
+		public static decimal BrirelioSecondOperand {
 			get {
 				return 10.50m;
 			}

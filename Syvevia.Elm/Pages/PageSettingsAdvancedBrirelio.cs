@@ -35,7 +35,7 @@ namespace Syvevia.Elm.Pages
             EndpointSettings endpoint = EndpointSettingsProvider.LoadCurrentEndpointSettings();
             tbUmlautString.Text = DefaultSettingsProvider.UmlautString;
             tbFirstOperand.Text = DefaultSettingsProvider.BrirelioFirstOperand.ToString(CultureInfo.CurrentCulture);
-            tbSecondOperand.Text = DefaultSettingsProvider.BrirelioSecondOperator.ToString(CultureInfo.CurrentCulture);
+            tbSecondOperand.Text = DefaultSettingsProvider.BrirelioSecondOperand.ToString(CultureInfo.CurrentCulture);
             tbMonitoringId.Text = endpoint.MonitoringId;
             foreach (string level in Enum.GetNames(typeof(ProtectionLevel)))
             {

@@ -153,7 +153,7 @@ namespace Elm.Tests
             {
                 UmlautString = DefaultSettingsProvider.UmlautString,
                 FirstOperand = DefaultSettingsProvider.BrirelioFirstOperand,
-                SecondOperand = DefaultSettingsProvider.BrirelioSecondOperator,
+                SecondOperand = DefaultSettingsProvider.BrirelioSecondOperand,
                 ProtectionLevel = ProtectionLevel.None
             };
             var message = Transmitter.CheckInteroperability(parameter).Message;
