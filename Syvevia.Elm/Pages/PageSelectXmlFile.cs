@@ -255,8 +255,6 @@ namespace Syvevia.Elm.Pages
             }
         }
 
-        // --- END page logic ---
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
