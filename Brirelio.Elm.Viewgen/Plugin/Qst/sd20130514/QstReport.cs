@@ -237,18 +237,18 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 			MemoryStream memStream = new MemoryStream();
 			int i = 0,
 			b = 0;
-			bool incompleteTag = false;
+			bool inText = false;
 			// The loop runs Length + 1 times; the last read returns -1, which is not written
 			// because only values above 0 are.
 			while (i <= inStream.Length) {
 				try {
 					b = inStream.ReadByte();
 					if (b == 60) {		//check if tag starts
-						incompleteTag = false;
+						inText = false;
 					}
 					// Bytes between '>' and the next '<' are text content, where line breaks are
 					// kept; inside a tag CR and LF are dropped.
-					if (!incompleteTag) {
+					if (!inText) {
 						switch (b) 
 						{
 							case 10:		//\n
@@ -264,7 +264,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 								break;
 						}
 						if (b == 62) {	//check if tag is completed
-							incompleteTag = true;
+							inText = true;
 						}
 					} else if (b > 0) {
 						// Text content between '>' and the next '<' is kept as it is.

@@ -197,7 +197,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
 
             int i = 0;
             int b = 0;
-            bool isTag = false;
+            bool inText = false;
             
             // Because of <=, the loop runs one step past the end, where ReadByte returns -1; the b
             // > 0 check keeps that value out of the output.
@@ -209,10 +209,10 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
 
                     if (b == 60) // '<'
                     {
-                        isTag = false;
+                        inText = false;
                     }
 
-                    if (!isTag)
+                    if (!inText)
                     {
                         switch (b)
                         {
@@ -231,7 +231,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
                         }
                         if (b == 62) // '>'
                         {
-                            isTag = true;
+                            inText = true;
                         }
                     }
                     i++;
