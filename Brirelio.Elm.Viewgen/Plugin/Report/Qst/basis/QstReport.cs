@@ -193,7 +193,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
             // are dropped as a whole, so text content vanishes and only the tags remain.
             inStream.Position = 0;
 
-            MemoryStream outString = new MemoryStream();
+            MemoryStream memStream = new MemoryStream();
 
             int i = 0;
             int b = 0;
@@ -224,7 +224,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
                             default:
                                 if (b > 0)
                                 {
-                                    outString.WriteByte(Convert.ToByte(b));
+                                    memStream.WriteByte(Convert.ToByte(b));
                                 }
 
                                 break;
@@ -242,8 +242,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Qst.basis
                 }
             }
 
-            outString.Position = 0;
-            return (outString);
+            memStream.Position = 0;
+            return (memStream);
         }
 
         public void GenerateAsFile(ViewgenDocument vd, ReportInfo reportInfo, String kanton)
