@@ -67,7 +67,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 			try {
 				kantoneArray = getKantone(vd);
 			} catch (TransformerException ex) {
-				PrintException((System.Exception)ex);
+				PrintException(ex);
 			}
 			// A failed lookup has already been printed, so no report is produced.
 			if (kantoneArray == null) {
