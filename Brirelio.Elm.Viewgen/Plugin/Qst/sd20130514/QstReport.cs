@@ -82,8 +82,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 				try {
 					// Each pass reads the source again through GetXmlReader, because filter
 					// consumes the reader it is given.
-					Stream tempStream = filter(xslParams, vd.GetXmlReader(), BasePath() + ".reports.qst.FilterQstInstID.xsl");
-					ViewgenDocument vgdoc = new ViewgenDocument(tempStream, vd.GetFilename());
+					ViewgenDocument vgdoc = new ViewgenDocument(filter(xslParams, vd.GetXmlReader(), BasePath() + ".reports.qst.FilterQstInstID.xsl"), vd.GetFilename());
 					if (kanton == null) {
 						// With several institutions each PDF needs its own name, otherwise all
 						// would be written to the same output file; a single institution keeps the
