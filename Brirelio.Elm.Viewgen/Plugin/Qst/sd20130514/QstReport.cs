@@ -160,8 +160,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Qst.sd20130514
 			}
 		}
 		
-		/// <param name="parameters">Hashtable with Params</param>
-		/// <param name="source">Stream with Xml</param>
+		/// <param name="parameters">XsltArgumentList with Params</param>
+		/// <param name="source">XmlReader with Xml</param>
 		/// <param name="stylesheet">Path ot xsl</param>
 		/// <returns>transformed stream</returns>
 		private Stream filter(XsltArgumentList parameters, XmlReader source, string stylesheet)

@@ -57,7 +57,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Plausibility.basis
 		public override String GetUsageString()
 		{
 			// The namespace shown comes from the facade's supported version, so the base facade
-			// reports the namespace for UNSET.
+			// reports the namespace for Unknown.
 			HelpText help = new HelpText("Plug-In " + GetDescription() + " (" + GetName() + "), version " +
 				base.GetVersion() + ", namespace " + VersionUtils.GetSalaryDeclarationNS(GetSupportedVersion()));
 			help.AddOptions(new Options());
