@@ -28,7 +28,7 @@ namespace Brirelio.Elm.Viewgen.Shared
 
 
         /// <summary>
-        /// Constructor. Calls the abstract method getStylesheet() and initializes the the resolver.
+        /// Constructor. Calls the abstract method GetStylesheet() and initializes the the resolver.
         /// </summary>
         protected AbstractReport()
         {
@@ -51,7 +51,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         /// <summary>
         /// Allows to add additional parameters for the xsl transformation
         /// </summary>
-        /// <param name="xsltArgumentList">of type xsltArgumentList</param>
+        /// <param name="xsltArgumentList">of type SortedList</param>
         /// <returns>It should return the original xsltArgumentList with the additional parameters</returns>
         protected virtual SortedList AddToArgumentList(SortedList xsltArgumentList)
         {
@@ -72,7 +72,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         }
 
         /// <summary>
-        /// Returns the given Document as PDF byte[]. Calls the generateAsPdf(vd, reportInfo, byteArrayOutputStream). 
+        /// Returns the given Document as PDF byte[]. Calls the GenerateAsPdf(vd, reportInfo, byteArrayOutputStream). 
         /// </summary>
         /// <param name="vd">The document to be transformed</param>
         /// <param name="reportInfo">All informations for the transformation</param>
@@ -245,7 +245,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         }
 
         /// <summary>
-        /// Creates and returns the final PDF file. Calls the method generateAsPdf(vd, reportInfo) and then does the output.
+        /// Creates and returns the final PDF file. Calls the method GenerateAsPdf(vd, reportInfo) and then does the output.
         /// </summary>
         /// <param name="vd">The document to be transformed</param>
         /// <param name="reportInfo">All informations for the transformation</param>

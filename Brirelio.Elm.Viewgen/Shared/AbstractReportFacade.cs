@@ -149,7 +149,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         /// <summary>
         /// Core method. Generates the pdf file.
         /// </summary>
-        /// <param name="vd">of type VgdDocument</param>
+        /// <param name="vd">of type ViewgenDocument</param>
         /// <param name="args">Command line arguments</param>
         public override void Invoke(ViewgenDocument vd, String[] args)
         {
@@ -193,7 +193,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         /// <summary>
         /// Core method. Generates the pdf file.
         /// </summary>
-        /// <param name="vd">of type VgdDocument</param>
+        /// <param name="vd">of type ViewgenDocument</param>
         /// <param name="args">Command line arguments</param>
         /// <param name="outputStream">The outputStream which receives the output</param>
         public override void Invoke(ViewgenDocument vd, String[] args, Stream outputStream)
