@@ -58,7 +58,7 @@ namespace Brirelio.Elm.Viewgen.Shared
         {
             get
             {
-                if (lVersion == 0)
+                if (lVersion == Version.Unknown)
                 {
                     foreach (Version version in Enum.GetValues(typeof(Version)))
                     {
