@@ -36,18 +36,16 @@ namespace Brirelio.Elm.Viewgen.Shared {
             settings.ProhibitDtd = false; //needed for xml-exc-c14n.xsd
             settings.XmlResolver = resolver;
 
-			XmlResourceResolver r = resolver;
-
             // The infrastructure schemas (SOAP, signature, security, addressing, encryption, c14n)
             // are compiled on their own before any salary-declaration schema is added.
-            xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".soap-envelope.xsd"), settings), null));
-			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".xmldsig-core-schema.xsd"), settings), null));
+            xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".soap-envelope.xsd"), settings), null));
+			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".xmldsig-core-schema.xsd"), settings), null));
 
-            xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".oasis-200401-wss-wssecurity-secext-1.0.xsd"), settings), null));
-			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".ws-addressing.xsd"), settings), null));
-			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".xenc-schema.xsd"), settings), null));
+            xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".oasis-200401-wss-wssecurity-secext-1.0.xsd"), settings), null));
+			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".ws-addressing.xsd"), settings), null));
+			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".xenc-schema.xsd"), settings), null));
 
-			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(r.GetManifestResourceStream(prefix + ".xml-exc-c14n.xsd"), settings), null));
+			xmlSchemaSet.Add(XmlSchema.Read(XmlReader.Create(resolver.GetManifestResourceStream(prefix + ".xml-exc-c14n.xsd"), settings), null));
 
             xmlSchemaSet.Compile();
 
