@@ -115,7 +115,7 @@ namespace Brirelio.Elm.Viewgen.Shared
 
         protected string GetSpecimenBackgroundPfad(string tempDir)
         {
-            string jarPath = Utils.WriteStreamToTemporaryFile(resolver.GetManifestResourceStream("Xsl." +
+            string specimenPath = Utils.WriteStreamToTemporaryFile(resolver.GetManifestResourceStream("Xsl." +
                                                                                                  VersionUtils.
                                                                                                      PackageFromVersion
                                                                                                      (
@@ -128,8 +128,8 @@ namespace Brirelio.Elm.Viewgen.Shared
 
             // FOP expects paths in its own format, so each path passed to it goes through this
             // conversion.
-            jarPath = Utils.FilePathForFop21(jarPath);
-            return jarPath;
+            specimenPath = Utils.FilePathForFop21(specimenPath);
+            return specimenPath;
         }
 
         /// <summary>

@@ -96,9 +96,9 @@ namespace Brirelio.Elm.Viewgen.Shared {
         /// than once.
         /// </summary>
         public static string[] SupportedNamespaces() {
-            ArrayList namespaceArray = new ArrayList(xmlSchemaSet.Schemas());
+            ArrayList schemas = new ArrayList(xmlSchemaSet.Schemas());
             ArrayList namespaceNames = new ArrayList();
-            foreach (Object o in namespaceArray) {
+            foreach (Object o in schemas) {
                 namespaceNames.Add(((XmlSchema) o).TargetNamespace);
             }
             namespaceNames.Sort();
