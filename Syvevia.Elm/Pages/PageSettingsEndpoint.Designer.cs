@@ -30,7 +30,7 @@ namespace Syvevia.Elm.Pages
             this.lblServiceCertificateDescription = new System.Windows.Forms.Label();
             this.lblSecurity = new System.Windows.Forms.Label();
             this.lblSecurityDescription = new System.Windows.Forms.Label();
-            this.cmdNext = new System.Windows.Forms.Button();
+            this.cmdPing = new System.Windows.Forms.Button();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -206,25 +206,25 @@ namespace Syvevia.Elm.Pages
             this.lblSecurityDescription.Text = "Sicherheit";
             this.lblSecurityDescription.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // cmdNext
+            // cmdPing
             // 
-            this.cmdNext.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.cmdNext.Font = new System.Drawing.Font("Segoe UI", 14F);
-            this.cmdNext.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
-            this.cmdNext.Location = new System.Drawing.Point(155, 306);
-            this.cmdNext.Name = "cmdNext";
-            this.cmdNext.Padding = new System.Windows.Forms.Padding(0, 0, 10, 0);
-            this.cmdNext.Size = new System.Drawing.Size(256, 60);
-            this.cmdNext.TabIndex = 25;
-            this.cmdNext.Text = "Verbindung testen...";
-            this.cmdNext.UseVisualStyleBackColor = true;
-            this.cmdNext.Click += new System.EventHandler(this.cmdNext_Click);
+            this.cmdPing.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.cmdPing.Font = new System.Drawing.Font("Segoe UI", 14F);
+            this.cmdPing.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+            this.cmdPing.Location = new System.Drawing.Point(155, 306);
+            this.cmdPing.Name = "cmdPing";
+            this.cmdPing.Padding = new System.Windows.Forms.Padding(0, 0, 10, 0);
+            this.cmdPing.Size = new System.Drawing.Size(256, 60);
+            this.cmdPing.TabIndex = 25;
+            this.cmdPing.Text = "Verbindung testen...";
+            this.cmdPing.UseVisualStyleBackColor = true;
+            this.cmdPing.Click += new System.EventHandler(this.cmdPing_Click);
             // 
             // PageSettingsEndpoint
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            this.Controls.Add(this.cmdNext);
+            this.Controls.Add(this.cmdPing);
             this.Controls.Add(this.lblSecurity);
             this.Controls.Add(this.lblSecurityDescription);
             this.Controls.Add(this.panel1);
@@ -256,6 +256,6 @@ namespace Syvevia.Elm.Pages
         private System.Windows.Forms.Label lblServiceCertificateDescription;
         private System.Windows.Forms.Label lblSecurity;
         private System.Windows.Forms.Label lblSecurityDescription;
-        public System.Windows.Forms.Button cmdNext;
+        public System.Windows.Forms.Button cmdPing;
     }
 }

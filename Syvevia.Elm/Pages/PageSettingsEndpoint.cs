@@ -119,7 +119,7 @@ namespace Syvevia.Elm.Pages
 
         
 
-        private void cmdNext_Click(object sender, EventArgs e)
+        private void cmdPing_Click(object sender, EventArgs e)
         {
             SetResult(new PingAction());
         }

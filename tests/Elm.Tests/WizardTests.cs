@@ -578,7 +578,7 @@ namespace Elm.Tests
             Run(new string[0],
                 "PageMain", Choose("lvwiSettings"),
                 "PageSettingsChooser", Choose("lvwiEndpoint"),
-                "PageSettingsEndpoint", Click("cmdNext"),
+                "PageSettingsEndpoint", Click("cmdPing"),
                 "PageMessageBoxNextOnly", Do(page => Assert.StartsWith("Ping-Vorgang erfolgreich", Text(page)), Next),
                 "PageSettingsEndpoint", Next,
                 "PageMessageBoxQuestion", Do(page => Assert.Equal("Möchten Sie den Endpunkt wirklich auf Test ändern?", Text(page)), Next),
