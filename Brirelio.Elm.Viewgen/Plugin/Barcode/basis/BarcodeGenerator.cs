@@ -174,8 +174,8 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                 XmlNode node = identNode.Item(0);
                 if (node != null) uid = node.InnerText;
             }
-            XmlNode nodeHRRCName = (XmlNode)company.GetElementsByTagName("HR-RC-Name", sdNamespace).Item(0);
-            XmlNode nodeZIP = (XmlNode)company.GetElementsByTagName("ZIP-Code", sdNamespace).Item(0);
+            XmlNode nodeHRRCName = company.GetElementsByTagName("HR-RC-Name", sdNamespace).Item(0);
+            XmlNode nodeZIP = company.GetElementsByTagName("ZIP-Code", sdNamespace).Item(0);
 
             if (nodeHRRCName == null || nodeZIP == null)
                 throw new Exception("'HR-RC-Name' oder 'ZIP-Code' war NULL!");
@@ -535,7 +535,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
 #pragma warning restore CA1806
                     // The managed bitmap holds its own copy, so both GDI bitmaps can be deleted
                     // afterwards.
-                    var sbm = (Bitmap)Bitmap.FromHbitmap(hbm2);
+                    var sbm = Bitmap.FromHbitmap(hbm2);
 
                     // Cleanup
                     DeleteDC(dcSrc);

@@ -287,11 +287,11 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             // Barcode number and count on the page take two big-endian bytes each, so values up to
             // 65535 fit.
             barcodeNrByte = new IdentificationValue(this.barcodeNr).ToByteArray(2);
-            this.data[10] = (byte)barcodeNrByte[0];
-            this.data[11] = (byte)barcodeNrByte[1];
+            this.data[10] = barcodeNrByte[0];
+            this.data[11] = barcodeNrByte[1];
             anzahlB = new IdentificationValue(this.anzahl).ToByteArray(2);
-            this.data[12] = (byte)anzahlB[0];
-            this.data[13] = (byte)anzahlB[1];
+            this.data[12] = anzahlB[0];
+            this.data[13] = anzahlB[1];
         }
         #endregion
     }

@@ -258,7 +258,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
                 xslt_arg.AddParam(ZIP, String.Empty, Utils.getTextContentOfNode(Utils.GetNodeByNodeName(companyDescriptionNode, "ZIP-Code")));
                 xslt_arg.AddParam("CLCompany", String.Empty, Utils.getTextContentOfNode(Utils.GetNodeByNodeName(companyDescriptionNode, "ComplementaryLine")));
 
-                XmlNode contactPerson = Utils.GetNodeByNodeName(((XmlDocument)vd).GetElementsByTagName("GeneralSalaryDeclarationDescription", salaryDeclarationNs)[0], "ContactPerson");
+                XmlNode contactPerson = Utils.GetNodeByNodeName(vd.GetElementsByTagName("GeneralSalaryDeclarationDescription", salaryDeclarationNs)[0], "ContactPerson");
                 // Without a general contact person the ContactPerson and ContactPhone parameters
                 // are not added at all.
                 if (contactPerson != null)
