@@ -407,11 +407,11 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.sd20200220
             System.Drawing.Bitmap bitmap = CreateDrawingImage(pf, System.Drawing.Color.Black, System.Drawing.Color.White);
             // Images taller than 170 pixels are scaled down to that height; shorter ones are
             // returned as drawn.
-            if (bitmap.Height > 170)
+            if (bitmap.Height > BARCODE_MAX_HEIGHT)
             {
                 using (bitmap)
                 {
-                    return ScaleImage(bitmap, 170, bitmap.Width);
+                    return ScaleImage(bitmap, BARCODE_MAX_HEIGHT, bitmap.Width);
                 }
             }
             else
