@@ -371,17 +371,17 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
             var symbol = new BarcodeSymbol(binaryData, 0, binaryData.Length, new BarcodeID(),
                 pageCounter, version);
             pdf417.Text = symbol.Data;
-            var temp = CreateDrawingImage(pdf417, System.Drawing.Color.Black, System.Drawing.Color.White);
-            if (temp.Height > BARCODE_MAX_HEIGHT)
+            var bitmap = CreateDrawingImage(pdf417, System.Drawing.Color.Black, System.Drawing.Color.White);
+            if (bitmap.Height > BARCODE_MAX_HEIGHT)
             {
-                using (temp)
+                using (bitmap)
                 {
-                    return ScaleImage(temp, BARCODE_MAX_HEIGHT, temp.Width);
+                    return ScaleImage(bitmap, BARCODE_MAX_HEIGHT, bitmap.Width);
                 }
             }
             else
             {
-                return temp;
+                return bitmap;
             }
         }
 
