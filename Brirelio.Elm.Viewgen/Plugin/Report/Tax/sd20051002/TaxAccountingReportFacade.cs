@@ -34,32 +34,32 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 		{
 			TaxReportInfo reportInfo = new TaxReportInfo();
 
-			TaxAccountingOptions options2 = (TaxAccountingOptions)options;
+			TaxAccountingOptions taxOptions = (TaxAccountingOptions)options;
 
-			reportInfo.Alignment = options2.Align;
-			reportInfo.Clm = options2.Clm;
-			reportInfo.LangFile = options2.LangFile;
-			reportInfo.StartIndex = options2.StartIndex;
-			reportInfo.EndIndex = options2.EndIndex;
-			reportInfo.SummaryPage = options2.LastPage;
+			reportInfo.Alignment = taxOptions.Align;
+			reportInfo.Clm = taxOptions.Clm;
+			reportInfo.LangFile = taxOptions.LangFile;
+			reportInfo.StartIndex = taxOptions.StartIndex;
+			reportInfo.EndIndex = taxOptions.EndIndex;
+			reportInfo.SummaryPage = taxOptions.LastPage;
 			reportInfo.OutputFilename = Utils.BackslashToSlash(GetOutputFilename(options, vd));
-			if (options2.TempDirectory != null)
-				reportInfo.TempDirectory = Utils.BackslashToSlash(options2.TempDirectory);
+			if (taxOptions.TempDirectory != null)
+				reportInfo.TempDirectory = Utils.BackslashToSlash(taxOptions.TempDirectory);
 
 			if (!Directory.Exists(reportInfo.TempDirectory))
 				Directory.CreateDirectory(reportInfo.TempDirectory);
 
-			reportInfo.Verbose = options2.Verbose;
+			reportInfo.Verbose = taxOptions.Verbose;
 			reportInfo.Viewer = options.Viewer;
 			if ((options as TaxAccountingOptions).Specimen)
 				reportInfo.HasSpecimen = true;
 
 			// The English report turns off the Italian label text flag, which is otherwise left as
 			// TaxReportInfo sets it.
-			if (options2.DoEnglishReport)
+			if (taxOptions.DoEnglishReport)
 				reportInfo.LabelTxt_IT = false;
 
-			reportInfo.CantonOnly = options2.CantonOnly;
+			reportInfo.CantonOnly = taxOptions.CantonOnly;
 
 			return reportInfo;
 		}
