@@ -61,7 +61,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20051002
 		/// <summary>
 		/// Get the SalaryDeclarationVersion supported by the Plugin.
 		/// </summary>
-		/// <returns>IPluginFacade version</returns>
+		/// <returns>The supported Version</returns>
 		public override Shared.Version GetSupportedVersion()
 		{
 			return Shared.Version.NS20051002;

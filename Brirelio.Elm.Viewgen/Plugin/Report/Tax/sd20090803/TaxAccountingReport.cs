@@ -14,7 +14,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Report.Tax.sd20090803
 		/// <summary>
 		/// Get the SalaryDeclarationVersion supported by the Plugin.
 		/// </summary>
-		/// <returns>IPluginFacade version</returns>
+		/// <returns>The supported Version</returns>
 		public override Shared.Version GetSupportedVersion()
 		{
 			// Declaration version V2 keeps the V1 layout and uses the V2 barcode generator.
