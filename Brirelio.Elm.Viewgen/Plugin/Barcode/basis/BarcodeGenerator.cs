@@ -428,8 +428,7 @@ namespace Brirelio.Elm.Viewgen.Plugin.Barcode.basis
                             stream.SetLevel(9);
                             // A negative size, which happens when data is shorter than offset,
                             // makes the write throw, and the catch then yields null.
-                            var size = data.Length - offset;
-                            stream.PutNextEntry(new ZipEntry(ZIPENTRY_TEXT) { Size = size });
+                            stream.PutNextEntry(new ZipEntry(ZIPENTRY_TEXT) { Size = data.Length - offset });
                             stream.Write(data, offset, data.Length - offset);
                             stream.Finish();
                             stream.Close();
