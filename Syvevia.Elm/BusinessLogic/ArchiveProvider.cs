@@ -210,7 +210,7 @@ namespace Syvevia.Elm.BusinessLogic
                 throw new ArgumentNullException("institutionStates");
             }
 
-            // The file-time suffix keeps every states snapshot, and CreateNewArchiveEntry fails
+            // The file-time suffix keeps every states snapshot, and FileMode.CreateNew fails
             // rather than overwriting if the name repeats.
             var institutionStatesFile = Path.Combine(Settings.Default.ArchiveFolder, archiveEntry.DeclarationId, "InstitutionStates_" + DateTime.Now.ToFileTime().ToString() + ".xml");
             XmlSerializer formatter = new XmlSerializer(typeof(InstitutionStates));

@@ -42,12 +42,12 @@ namespace Syvevia.Elm.BusinessLogic
         }
 
         /// <summary>
-        /// Creates an AbstractView from the described report type and version.
+        /// Creates an AbstractReport from the described report type and version.
         /// </summary>
         [CLSCompliant(false)]
         public AbstractReport CreateReport(Brirelio.Elm.Viewgen.Shared.Version documentVersion)
         {
-            // Only VERSION_3 has layouts; any other version, or a report type not listed below,
+            // Only NS20130514 has layouts; any other version, or a report type not listed below,
             // ends in the exception after the switch.
             if (Brirelio.Elm.Viewgen.Shared.Version.NS20130514 == documentVersion)
             {
