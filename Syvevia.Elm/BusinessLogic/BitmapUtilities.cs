@@ -46,8 +46,7 @@ namespace Syvevia.Elm.BusinessLogic {
 
 		public static IconSet LoadIconSet(string file) {
 			var resource = BuildResourceName(file);
-			var bmp = LoadCachedIconFromResource(resource);
-			return bmp;
+			return LoadCachedIconFromResource(resource);
 		}
 
 		/// <summary>
@@ -60,8 +59,7 @@ namespace Syvevia.Elm.BusinessLogic {
 			}
 			IconSet set = BitmapUtilities.LoadIconSet(file);
 			Icon bicon = set.GetIconBySize(size);
-			Bitmap bmp = bicon.ToBitmap();
-			return bmp;
+			return bicon.ToBitmap();
 		}
 
 		#endregion

@@ -11,8 +11,7 @@ namespace Syvevia.Elm.BusinessLogic
         {
             // The configured name must match an enum member exactly, or Parse throws.
             var type = (EndpointSettingsType)EndpointSettingsType.Parse(typeof(EndpointSettingsType), global::Syvevia.Elm.Properties.Settings.Default.EndpointType);
-            var settings = LoadEndpointSettings(type);
-            return settings;
+            return LoadEndpointSettings(type);
         }
 
         public static EndpointSettings LoadEndpointSettings(EndpointSettingsType type)
@@ -20,8 +19,7 @@ namespace Syvevia.Elm.BusinessLogic
             XmlSerializer serializer = new XmlSerializer(typeof(EndpointSettings));
             using (var readerStream = File.Open(DetermineEndpointSettingsFile(type), FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                var settings = serializer.Deserialize(readerStream) as EndpointSettings;
-                return settings;
+                return serializer.Deserialize(readerStream) as EndpointSettings;
             }
         }
 

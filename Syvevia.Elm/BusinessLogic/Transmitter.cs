@@ -293,7 +293,6 @@ namespace Syvevia.Elm.BusinessLogic
                 {
                     var synchronizeContractRequest = ElmUtils.SynchronizeContractRequestFromFile(archiveEntry.ElmXmlSigned);
                     synchronizeContractRequest.RequestContext.MonitoringID = settings.MonitoringId;
-                    var requestContext = synchronizeContractRequest.RequestContext;
 
                     var pluralNotification = false;
                     PlausibleNotificationsType loopNotification = null;
@@ -1717,8 +1716,7 @@ namespace Syvevia.Elm.BusinessLogic
 
                 // The archive entry is created only after a response is returned. A failed send
                 // leaves no entry.
-                var entry = ArchiveProvider.CreateNewArchiveEntry(xml, request, response);
-                return entry;
+                return ArchiveProvider.CreateNewArchiveEntry(xml, request, response);
             }
             catch (FaultException ex)
             {
@@ -1771,8 +1769,7 @@ namespace Syvevia.Elm.BusinessLogic
 
                 response = elmProxy.SynchronizeContract(request);
 
-                var entry = ArchiveProvider.CreateNewArchiveEntry(xml, request, response);
-                return entry;
+                return ArchiveProvider.CreateNewArchiveEntry(xml, request, response);
             }
             catch (FaultException ex)
             {
@@ -1810,9 +1807,7 @@ namespace Syvevia.Elm.BusinessLogic
                 // JobKey identifies the job the distributor assigned at submission.
                 var request = new GetStatusFromDeclareSalaryRequest(requestContext, archiveEntry.JobKey);
 
-                var response = elmProxy.GetStatusFromDeclareSalary(request);
-
-                return response;
+                return elmProxy.GetStatusFromDeclareSalary(request);
             }
             catch (FaultException ex)
             {
@@ -1849,9 +1844,7 @@ namespace Syvevia.Elm.BusinessLogic
 
                 var request = new GetStatusFromSynchronizeContractRequest(requestContext, archiveEntry.JobKey);
 
-                var response = elmProxy.GetStatusFromSynchronizeContract(request);
-
-                return response;
+                return elmProxy.GetStatusFromSynchronizeContract(request);
             }
             catch (FaultException ex)
             {
@@ -1904,13 +1897,11 @@ namespace Syvevia.Elm.BusinessLogic
                     File.Move(currentResultFile, resultFile);
                 }
 
-                var result = new GetResultCallbackResult
+                return new GetResultCallbackResult
                 {
                     SalaryResult = response.SalaryResult,
                     ResultFile = resultFile
                 };
-
-                return result;
             }
             catch (FaultException ex)
             {
@@ -1957,13 +1948,11 @@ namespace Syvevia.Elm.BusinessLogic
                     File.Move(currentResultFile, resultFile);
                 }
 
-                var result = new GetResultCallbackResult
+                return new GetResultCallbackResult
                 {
                     SalaryResult = response.SalaryResult,
                     ResultFile = resultFile
                 };
-
-                return result;
             }
             catch (FaultException ex)
             {
