@@ -294,36 +294,36 @@ namespace Syvevia.Elm.BusinessLogic
                     var synchronizeContractRequest = ElmUtils.SynchronizeContractRequestFromFile(archiveEntry.ElmXmlSigned);
                     synchronizeContractRequest.RequestContext.MonitoringID = settings.MonitoringId;
 
-                    var pluralNotification = false;
-                    PlausibleNotificationsType loopNotification = null;
+                    var jobFinished = false;
+                    PlausibleNotificationsType plausibleNotifications = null;
 
                     // Once states have been stored, the job is treated as finished and the stored
                     // plausibility notifications are reused, so the distributor is not polled for
                     // the job status again.
                     if (archiveEntry.LatestInstitutionStates != null)
                     {
-                        pluralNotification = true;
-                        loopNotification = archiveEntry.LatestInstitutionStates.PlausibleNotifications;
+                        jobFinished = true;
+                        plausibleNotifications = archiveEntry.LatestInstitutionStates.PlausibleNotifications;
                     }
                     else
                     {
                         var result = GetStatusFromSynchronizeContract(archiveEntry);
 
-                        pluralNotification = result.JobFinished;
+                        jobFinished = result.JobFinished;
                         // The as-cast yields null whenever the plausibility item is not a
                         // PlausibleNotificationsType. In that case no results are fetched and the
                         // method falls through to return null.
-                        loopNotification = result.PlausibilityState.Item as PlausibleNotificationsType;
+                        plausibleNotifications = result.PlausibilityState.Item as PlausibleNotificationsType;
                     }
 
-                    if (pluralNotification && loopNotification != null)
+                    if (jobFinished && plausibleNotifications != null)
                     {
                         var institutionStates = new InstitutionStates();
-                        institutionStates.PlausibleNotifications = loopNotification;
+                        institutionStates.PlausibleNotifications = plausibleNotifications;
                         // The callback captures the parsed request, and each result call renews
                         // its RequestID. One request object therefore serves all institutions of
                         // this run.
-                        institutionStates.States = GetResultFromDeclareSalaryOrSynchronizeContract(archiveEntry, loopNotification, synchronizeContractRequest.SalaryDeclaration.Company.Institutions, d => GetResultFromSynchronizeContract(archiveEntry.DeclarationId, synchronizeContractRequest, d), reportProgress).ToArray();
+                        institutionStates.States = GetResultFromDeclareSalaryOrSynchronizeContract(archiveEntry, plausibleNotifications, synchronizeContractRequest.SalaryDeclaration.Company.Institutions, d => GetResultFromSynchronizeContract(archiveEntry.DeclarationId, synchronizeContractRequest, d), reportProgress).ToArray();
                         return institutionStates;
                     }
                 }
@@ -334,27 +334,27 @@ namespace Syvevia.Elm.BusinessLogic
                     var requestContext = declareSalaryRequest.RequestContext;
                     requestContext.RequestID = ElmUtils.GetRandomRequestID();
 
-                    var pluralNotification = false;
-                    PlausibleNotificationsType loopNotification = null;
+                    var jobFinished = false;
+                    PlausibleNotificationsType plausibleNotifications = null;
 
                     if (archiveEntry.LatestInstitutionStates != null)
                     {
-                        pluralNotification = true;
-                        loopNotification = archiveEntry.LatestInstitutionStates.PlausibleNotifications;
+                        jobFinished = true;
+                        plausibleNotifications = archiveEntry.LatestInstitutionStates.PlausibleNotifications;
                     }
                     else
                     {
                         var result = GetStatusFromDeclareSalary(archiveEntry);
 
-                        pluralNotification = result.JobFinished;
-                        loopNotification = result.PlausibilityState.Item as PlausibleNotificationsType;
+                        jobFinished = result.JobFinished;
+                        plausibleNotifications = result.PlausibilityState.Item as PlausibleNotificationsType;
                     }
 
-                    if (pluralNotification && loopNotification != null)
+                    if (jobFinished && plausibleNotifications != null)
                     {
                         var institutionStates = new InstitutionStates();
-                        institutionStates.PlausibleNotifications = loopNotification;
-                        institutionStates.States = GetResultFromDeclareSalaryOrSynchronizeContract(archiveEntry, loopNotification, declareSalaryRequest.SalaryDeclaration.Company.Institutions, d => GetResultFromDeclareSalary(archiveEntry.DeclarationId, declareSalaryRequest, d), reportProgress).ToArray();
+                        institutionStates.PlausibleNotifications = plausibleNotifications;
+                        institutionStates.States = GetResultFromDeclareSalaryOrSynchronizeContract(archiveEntry, plausibleNotifications, declareSalaryRequest.SalaryDeclaration.Company.Institutions, d => GetResultFromDeclareSalary(archiveEntry.DeclarationId, declareSalaryRequest, d), reportProgress).ToArray();
                         return institutionStates;
                     }
                 }
@@ -1983,17 +1983,17 @@ namespace Syvevia.Elm.BusinessLogic
             return result.ToArray();
         }
 
-        private static CredentialsType GetCredentials(SuccessResponseType successRepsone)
+        private static CredentialsType GetCredentials(SuccessResponseType successResponse)
         {
             // Result takes precedence over CompletionAndResult. Null is returned when neither is
             // present.
-            if (successRepsone.Result != null)
+            if (successResponse.Result != null)
             {
-                return successRepsone.Result.Credentials;
+                return successResponse.Result.Credentials;
             }
-            else if (successRepsone.CompletionAndResult != null)
+            else if (successResponse.CompletionAndResult != null)
             {
-                return successRepsone.CompletionAndResult.Credentials;
+                return successResponse.CompletionAndResult.Credentials;
             }
 
             return null;
