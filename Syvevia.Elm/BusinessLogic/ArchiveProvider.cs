@@ -33,20 +33,20 @@ namespace Syvevia.Elm.BusinessLogic
         }
 
         /// <summary>
-        /// Reads an archive entry from the specified archive file.
+        /// Reads an archive entry from the specified archive folder.
         /// </summary>
-        /// <param name="archiveFile"></param>
+        /// <param name="archiveFolder"></param>
         /// <returns></returns>
-        private static ArchiveEntry ReadArchiveEntry(string archiveFile)
+        private static ArchiveEntry ReadArchiveEntry(string archiveFolder)
         {
-            var files = Directory.EnumerateFiles(archiveFile).ToArray();
+            var files = Directory.EnumerateFiles(archiveFolder).ToArray();
 
             // read xml-file
             ArchiveEntry element = null;
             XmlSerializer formatter = new XmlSerializer(typeof(ArchiveEntry));
             // The entry metadata lives in a file named after its folder, for example folder X
             // holds X.xml.
-            using (FileStream stream = new FileStream(Path.Combine(archiveFile, Path.GetFileName(archiveFile) + ".xml"), FileMode.Open))
+            using (FileStream stream = new FileStream(Path.Combine(archiveFolder, Path.GetFileName(archiveFolder) + ".xml"), FileMode.Open))
             {
                 element = formatter.Deserialize(stream) as ArchiveEntry;
             }
@@ -61,7 +61,7 @@ namespace Syvevia.Elm.BusinessLogic
             // therefore also be an encrypted file.
             element.ElmXmlEncrypted = files.Where(x => x.Contains("encrypted")).FirstOrDefault(x => Path.GetFileName(x).StartsWith("DeclareSalaryRequest", StringComparison.OrdinalIgnoreCase) || Path.GetFileName(x).StartsWith("SynchronizeContractRequest", StringComparison.OrdinalIgnoreCase));
 
-            FileInfo fileInfo = new FileInfo(archiveFile);
+            FileInfo fileInfo = new FileInfo(archiveFolder);
             // The dates come from the folder's timestamps rather than from the serialized entry.
             element.DateCreated = fileInfo.CreationTime;
             element.DateChanged = fileInfo.LastWriteTime;
@@ -111,17 +111,17 @@ namespace Syvevia.Elm.BusinessLogic
             }
 
             // create archive folder from declaration id
-            var archiveFileName = Path.Combine(Settings.Default.ArchiveFolder, element.DeclarationId);
+            var archiveFolder = Path.Combine(Settings.Default.ArchiveFolder, element.DeclarationId);
             // The working folder becomes the archive folder, so it must exist and the target must
             // not. Combining with an already rooted path returns that path unchanged.
-            Directory.Move(WorkingDirectory, Path.Combine(Settings.Default.ArchiveFolder, archiveFileName));
+            Directory.Move(WorkingDirectory, Path.Combine(Settings.Default.ArchiveFolder, archiveFolder));
 
             // save archive element
             SaveArchiveEntry(element);
 
             // Reads the entry back from disk so file paths and dates are filled in the same way as
             // for existing entries.
-            return ReadArchiveEntry(archiveFileName);
+            return ReadArchiveEntry(archiveFolder);
         }
 
         /// <summary>
@@ -162,13 +162,13 @@ namespace Syvevia.Elm.BusinessLogic
             }
 
             // create archive folder from declaration id
-            var archiveFileName = Path.Combine(Settings.Default.ArchiveFolder, element.DeclarationId);
-            Directory.Move(WorkingDirectory, Path.Combine(Settings.Default.ArchiveFolder, archiveFileName));
+            var archiveFolder = Path.Combine(Settings.Default.ArchiveFolder, element.DeclarationId);
+            Directory.Move(WorkingDirectory, Path.Combine(Settings.Default.ArchiveFolder, archiveFolder));
 
             // save archive element
             SaveArchiveEntry(element);
 
-            return ReadArchiveEntry(archiveFileName);
+            return ReadArchiveEntry(archiveFolder);
         }
 
         public static void SaveArchiveEntry(ArchiveEntry archiveEntry)
