@@ -223,13 +223,13 @@ namespace Syvevia.Elm.BusinessLogic
             archiveEntry.LatestInstitutionFile = institutionStatesFile;
             archiveEntry.LatestInstitutionStates = institutionStates;
             // Confirmation is recomputed on every new snapshot and saved with the entry.
-            archiveEntry.FullyConfirmed = SetFullyConfirmed(archiveEntry);
+            archiveEntry.FullyConfirmed = IsFullyConfirmed(archiveEntry);
             SaveArchiveEntry(archiveEntry);
 
             return institutionStatesFile;
         }
 
-        private static bool SetFullyConfirmed(ArchiveEntry archiveEntry)
+        private static bool IsFullyConfirmed(ArchiveEntry archiveEntry)
         {
             // A fault response counts as final, so the entry is confirmed.
             if (archiveEntry.LatestInstitutionStates.Fault != null)
