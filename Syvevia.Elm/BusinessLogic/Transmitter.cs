@@ -193,7 +193,7 @@ namespace Syvevia.Elm.BusinessLogic
         /// Signs the salary declaration in the given file and replaces that file with the signed
         /// version. Throws ElmException on any failure.
         /// </summary>
-        public static void SignPdf(string xmlFileName)
+        public static void SignXml(string xmlFileName)
         {
             if (string.IsNullOrEmpty(xmlFileName))
             {
