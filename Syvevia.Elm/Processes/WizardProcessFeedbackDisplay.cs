@@ -25,7 +25,7 @@ namespace Syvevia.Elm.Processes
             using (PageFeedback page = new PageFeedback())
 
             {
-                using (PageFeedbackDetail pageFaultDetail = new PageFeedbackDetail())
+                using (PageFeedbackDetail pageFeedbackDetail = new PageFeedbackDetail())
                 {
                     do
                     {
@@ -39,8 +39,8 @@ namespace Syvevia.Elm.Processes
                             {
                                 do
                                 {
-                                    pageFaultDetail.InstitutionState = page.SelectedInstitution;
-                                    result = pageFaultDetail.ShowWizardPage(container);
+                                    pageFeedbackDetail.InstitutionState = page.SelectedInstitution;
+                                    result = pageFeedbackDetail.ShowWizardPage(container);
                                     if (result is NextAction)
                                     {
                                         // After sending or marking, the break returns to the list
