@@ -35,20 +35,20 @@ namespace Syvevia.Elm.Processes
             // disposed only when the loop ends.
             using (PageMessageBoxNextOnly pageMessage = new PageMessageBoxNextOnly())
             {
-                using (PageSettingsAdvancedBrirelio pageSettingsAdvanvedBrirelio = new PageSettingsAdvancedBrirelio())
+                using (PageSettingsAdvancedBrirelio pageSettingsAdvancedBrirelio = new PageSettingsAdvancedBrirelio())
                 {
                     // After each check, the result page is shown and then the settings page comes
                     // back. The while condition is only reached after Next, so the break below is
                     // what ends the loop.
                     do
                     {
-                        currentWizardPageAction = pageSettingsAdvanvedBrirelio.ShowWizardPage(container);
+                        currentWizardPageAction = pageSettingsAdvancedBrirelio.ShowWizardPage(container);
 
                         if (currentWizardPageAction is NextAction)
                         {
                             try
                             {
-                                InteroperabilityParameter parameter = pageSettingsAdvanvedBrirelio.InteroperabilityParameter;
+                                InteroperabilityParameter parameter = pageSettingsAdvancedBrirelio.InteroperabilityParameter;
                                 InteroperabilityResult result = null;
 
                                 using (PageWait pageWait = new PageWait())
