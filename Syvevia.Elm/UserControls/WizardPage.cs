@@ -62,7 +62,7 @@ namespace Syvevia.Elm.UserControls
                 ControlStyles.OptimizedDoubleBuffer, true);
         }
 
-        #region #### NEW ####
+        #region Showing and Result
 
         /// <summary>
         /// Blocks the caller while pumping window messages every 30 ms until SetResult supplies an
