@@ -58,16 +58,16 @@ namespace Brirelio.Elm.Viewgen.Shared
 
                 if (vd.DocumentElement != null)
                 {
-                    XmlNode taxSubmissionPath = vd.DocumentElement.SelectSingleNode(pattern, nsmgr);
-                    XmlNode encapsulatedTaxSubmissionPath = vd.DocumentElement.SelectSingleNode(packagePattern, nsmgr);
+                    XmlNode match = vd.DocumentElement.SelectSingleNode(pattern, nsmgr);
+                    XmlNode packageMatch = vd.DocumentElement.SelectSingleNode(packagePattern, nsmgr);
 
-                    XmlNode taxSubmissionPath50 = vd.DocumentElement.SelectSingleNode(pattern50, nsmgr);
-                    XmlNode encapsulatedTaxSubmissionPath50 =
+                    XmlNode match50 = vd.DocumentElement.SelectSingleNode(pattern50, nsmgr);
+                    XmlNode packageMatch50 =
                         vd.DocumentElement.SelectSingleNode(packagePattern50, nsmgr);
 
 
-                    return taxSubmissionPath == null && encapsulatedTaxSubmissionPath == null &&
-                           taxSubmissionPath50 == null && encapsulatedTaxSubmissionPath50 == null;
+                    return match == null && packageMatch == null &&
+                           match50 == null && packageMatch50 == null;
                 }
                 else
                 {
