@@ -59,18 +59,18 @@ namespace Syvevia.Elm.Pages
 
         void cmdBrowseReport_Click(object sender, EventArgs e)
         {
-            string selectedFile = FileSystemUtilities.ShowFolderDialog("Wählen Sie den Report-Ordner aus:", tbReportFolder.Text);
+            string selectedFolder = FileSystemUtilities.ShowFolderDialog("Wählen Sie den Report-Ordner aus:", tbReportFolder.Text);
             // An empty or whitespace result keeps the current text.
-            if (!string.IsNullOrWhiteSpace(selectedFile)) {
-                tbReportFolder.Text = selectedFile;
+            if (!string.IsNullOrWhiteSpace(selectedFolder)) {
+                tbReportFolder.Text = selectedFolder;
             }
         }
 
         void cmdBrowseArchive_Click(object sender, EventArgs e)
         {
-            string selectedFile = FileSystemUtilities.ShowFolderDialog("Wählen Sie den Archiv-Ordner aus:", tbArchiveFolder.Text);
-            if (!string.IsNullOrWhiteSpace(selectedFile)) {
-                tbArchiveFolder.Text = selectedFile;
+            string selectedFolder = FileSystemUtilities.ShowFolderDialog("Wählen Sie den Archiv-Ordner aus:", tbArchiveFolder.Text);
+            if (!string.IsNullOrWhiteSpace(selectedFolder)) {
+                tbArchiveFolder.Text = selectedFolder;
             }
         }
 
